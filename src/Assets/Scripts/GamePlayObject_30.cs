@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class GamePlayObject_30 : GamePlayLine {
+
+	public GamePlayObject_30() {
+	}
+
+	protected override void onInit ()
+	{
+		base.onInit();
+		jumpPower = MgrGamePlay.Instance.jumpNormalSpeed;
+	}
+
+	public override void onStart ()
+	{
+		base.onStart();
+		lineObject.setColorType(BLUE_COLOR_TYPE);
+	}
+
+	protected override void onUpdate ()
+	{
+		base.onUpdate();
+		drawLineToDirection(LEFT_DIRECTION);
+	}
+
+	protected override void onHitObject(GamePlayObject obj) {
+		base.onHitObject(obj);
+		if(obj is GamePlayLineSupport) {
+			(obj as GamePlayLineSupport).onSign(BLUE_COLOR_TYPE, RIGHT_DIRECTION);
+		}
+	}
+}
