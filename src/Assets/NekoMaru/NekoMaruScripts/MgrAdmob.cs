@@ -142,7 +142,8 @@ public class MgrAdmob : MonoBehaviour
 
 	System.Action endShowInterstitialClose;
 
-	public void showInterstitial(float delay, bool forceView, System.Action onCloseAds ) { 
+	public void showInterstitial(float delay = 0.0f, bool forceView = false, System.Action onCloseAds = null ) { 
+		StartCoroutine(delayShowInterstitial(delay, forceView, onCloseAds));
 	}
 
     IEnumerator delayShowInterstitial(float delay, bool forceView, System.Action onCloseAds)

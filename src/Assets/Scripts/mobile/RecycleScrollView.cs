@@ -19,7 +19,7 @@ public class RecycleScrollView : MonoBehaviour {
     int m_scrollCursor = 0;
 	private int m_extraBuffer = 9;
 
-    public void Init(ArrayList dataList, int startIndex) {
+    public void Init(ArrayList dataList, int startIndex = 0) {
         InitPool();
         m_startIndex = startIndex;
 

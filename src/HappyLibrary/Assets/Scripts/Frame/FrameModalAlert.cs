@@ -70,7 +70,7 @@ public class FrameModalAlert : FrameBase
 			
 			panel_coin.FindChild("label").GetComponent<UILabel>().text = coin.ToString();
 		}
-		else if(buttonType == AlertButtonType.OK_BUTTON)
+		else if(buttonType == AlertButtonType.OK)
 		{
 			button_ok.gameObject.SetActive(true);
 			button_o.gameObject.SetActive(false);

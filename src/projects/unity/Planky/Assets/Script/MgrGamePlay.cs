@@ -72,13 +72,13 @@ public class MgrGamePlay : MonoBehaviour
 	public List<int> gainStarPoint = new List<int>();
 	
 	// 현재 플레이하는 게임방식 (일반/ 협동 )
-	public GAME_PLAY_TYPE		currentGamePlayType = GAME_PLAY_TYPE.NORMAL;
+	public GAME_PLAY_TYPE		currentGamePlayType = GAME_PLAY_TYPE.NORMAL_PLAY;
 	// 현재 게임상태 (대기/비대기)
 	public GAME_PLAY_STATE		currentGamePlayState = GAME_PLAY_STATE.NONE;
 	// 볼의 현재 상태
-	public GAME_PLAY_BALL_STATE	currentBallState = GAME_PLAY_BALL_STATE.NORMAL;
+	public GAME_PLAY_BALL_STATE	currentBallState = GAME_PLAY_BALL_STATE.None;
 	// 볼의 현재 터치 상태 (터치/언터치)
-	public GAME_PLAY_BALL_TOUCH_STATE currentBallTouchState = GAME_PLAY_BALL_TOUCH_STATE.UNTOUCH;
+	public GAME_PLAY_BALL_TOUCH_STATE currentBallTouchState = GAME_PLAY_BALL_TOUCH_STATE.None;
 
 	// 현재 볼의 상태 (텔레포트/자유낙하)
 	public		GAME_PLAY_BALL_ACTION_STATE		currentBallActionState = GAME_PLAY_BALL_ACTION_STATE.Teleport;

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test runs the game through the host, as a player would, on a data folder of its own.
+public abstract class GameTest : IDisposable
+{
+	readonly Dictionary<string, string> m_Saved = new Dictionary<string, string>();
+	protected readonly StringWriter Output = new StringWriter();
+	protected readonly GameHost Host;
+	protected readonly string DataDir;
+
+	protected GameTest()
+	{
+		DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Set("GAME_DATA_DIR", DataDir);
+		Set("GAME_LANGUAGE", "en");
+		Set("GAME_COUNTRY", "us");
+		Host = new GameHost(Output);
+	}
+
+	protected void Set(string name, string value)
+	{
+		if (!m_Saved.ContainsKey(name)) m_Saved[name] = Environment.GetEnvironmentVariable(name);
+		Environment.SetEnvironmentVariable(name, value);
+	}
+
+	// start the game and wait until the lobby is up
+	protected void StartToLobby()
+	{
+		Host.Start();
+		Run("wait 3");
+	}
+
+	protected void Run(params string[] commands)
+	{
+		foreach (string c in commands) Host.Execute(c);
+	}
+
+	protected string Show()
+	{
+		StringWriter w = new StringWriter();
+		new GameHost(w).Show();
+		Engine.Echo = line => Output.WriteLine(line);
+		return w.ToString();
+	}
+
+	protected T Frame<T>() where T : FrameBase { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		foreach (KeyValuePair<string, string> kv in m_Saved) Environment.SetEnvironmentVariable(kv.Key, kv.Value);
+		if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
+	}
+}
