@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Servers;
 using UnityEngine;
 
 // The host plays Unity's and the player's part: it starts the Entry scene, steps frames and reads commands,
 // one a line (from a file given as argument, or standard input):
 //   wait SECONDS              let the game run
-//   tap PATH [HANDLER]        click the object at PATH (first segment: an object's name, the rest a path under it);
+//   tap PATH [HANDLER]        click the object at PATH (first segment: an object's name, the rest a path under it,
+//                             NAME[i] the i-th child of that name);
 //                             OnClick goes to the object and HANDLER is called on the nearest holder that has it
 //   key NAME | keydown NAME | keyup NAME     a key press (Escape, LeftArrow, RightArrow, Space...)
 //   touch left|right | release               a finger on one half of the screen, then lifted
@@ -26,8 +28,13 @@ public class GameHost
 		Engine.Echo = line => m_Out.WriteLine(line);
 	}
 
+	// the local servers stand-in, started here unless one already answers at GAME_SERVER
+	public static LocalServers Servers;
+
 	public void Start()
 	{
+		string url = Engine.Setting("GAME_SERVER", "http://127.0.0.1:8765");
+		if (Servers == null && !LocalServers.IsListening(url)) Servers = new LocalServers(new Uri(url).Port);
 		Engine.Start("Entry");
 		Engine.Step();
 	}
@@ -70,13 +77,21 @@ public class GameHost
 
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name); }
 
-	// the object at a path whose first segment is an active object's name
+	// the object at a path whose first segment is an active object's name; NAME[i] is the i-th child of that name
 	public GameObject Find(string path)
 	{
-		string[] parts = path.Split(new char[] { '/' }, 2);
+		string[] parts = path.Split('/');
 		GameObject top = Engine.ActiveObjects().FirstOrDefault(g => g.name == parts[0]);
-		if (top == null) return null;
-		return parts.Length == 1 ? top : top.transform.Find(parts[1]).gameObject;
+		Transform t = top == null ? null : top.transform;
+		for (int i = 1; i < parts.Length && t != null; i++)
+		{
+			int open = parts[i].LastIndexOf('[');
+			if (open < 0 || !parts[i].EndsWith("]")) { t = t.Find(parts[i]); continue; }
+			string name = parts[i].Substring(0, open);
+			int index = int.Parse(parts[i].Substring(open + 1, parts[i].Length - open - 2));
+			t = t.Cast<Transform>().Where(c => c.name == name).Skip(index).FirstOrDefault();
+		}
+		return t == null ? null : t.gameObject;
 	}
 
 	public void Tap(string path, string handler)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Servers;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,7 @@ public abstract class GameTest : IDisposable
 	protected readonly StringWriter Output = new StringWriter();
 	protected readonly GameHost Host;
 	protected readonly string DataDir;
+	protected readonly LocalServers Servers;
 
 	protected GameTest()
 	{
@@ -20,6 +22,8 @@ public abstract class GameTest : IDisposable
 		Set("GAME_DATA_DIR", DataDir);
 		Set("GAME_LANGUAGE", "en");
 		Set("GAME_COUNTRY", "us");
+		Servers = new LocalServers(LocalServers.FreePort());
+		Set("GAME_SERVER", Servers.Url);
 		Host = new GameHost(Output);
 	}
 
@@ -54,6 +58,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
+		Servers.Dispose();
 		foreach (KeyValuePair<string, string> kv in m_Saved) Environment.SetEnvironmentVariable(kv.Key, kv.Value);
 		if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
 	}
