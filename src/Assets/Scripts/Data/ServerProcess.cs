@@ -4,6 +4,8 @@ using System.Collections;
 // 서버 요청
 public class ServerProcess : MonoBehaviour
 {
+	const string REWARD_URL = "http://reward.example/reward?device=";
+
 	static ServerProcess s_Instance = null;
 	public static ServerProcess instance
 	{
@@ -34,7 +36,7 @@ public class ServerProcess : MonoBehaviour
 
 	IEnumerator requestVelrovoReward(System.Action<string> callback)
 	{
-		string url = Engine.Setting("GAME_SERVER", "http://127.0.0.1:8765") + "/reward?device=" + UserData.instance.UUID;
+		string url = REWARD_URL + UserData.instance.UUID;
 		WWW www = new WWW(url);
 
 		if (GameDebug.VELROVO_LOG) Debug.Log("**** sendVelrovoReward: " + url);
