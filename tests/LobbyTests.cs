@@ -65,7 +65,7 @@ public class LobbyTests : GameTest
 	public void EscapeClosesSidePanelsThenAsksToQuit()
 	{
 		StartToLobby();
-		Run("tap FrameModalAttend/button_ok onClickOk", "tap FrameMainLobby/LeftAnchor/panel_menu_0/button_gameCenter onClickMenus");
+		Run("key Escape", "tap FrameModalAttend/button_ok onClickOk", "tap FrameMainLobby/LeftAnchor/panel_menu_0/button_gameCenter onClickMenus");
 		Assert.True(Active("FrameMainLobby/LeftAnchor/panel_menu_0/panel_gameCenter"));
 		Run("key Escape");
 		Assert.False(Active("FrameMainLobby/LeftAnchor/panel_menu_0/panel_gameCenter"));

@@ -53,6 +53,8 @@ public class MgrAdmob : MonoBehaviour
 	}
 	
 	public void showBannerTop() {
+		bannerTopView.Show();
+		this.bannerTopActive = true;
 	}
 	
 	public void hideBannerTop() {
@@ -61,6 +63,8 @@ public class MgrAdmob : MonoBehaviour
 	}
 
 	public void showBannerLeft() {
+		bannerLeftView.Show();
+		this.bannerLeftActive = true;
 	}
 
 	public void hideBannerLeft() {
@@ -93,6 +97,8 @@ public class MgrAdmob : MonoBehaviour
 	}
 
 	public void showBannerRight() {
+		bannerRightView.Show();
+		this.bannerRightActive = true;
 	}
 	
 	public void hideBannerRight() {

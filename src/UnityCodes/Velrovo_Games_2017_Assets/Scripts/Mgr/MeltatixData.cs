@@ -367,7 +367,7 @@ public class MeltatixData : MonoBehaviour
             return false;
 
 
-        return false;
+        return true;
     }
 
 
@@ -403,6 +403,6 @@ public class MeltatixData : MonoBehaviour
         if (rate && mRate < UnityEngine.Random.Range(0, 100))
             return false;
 
-		return false;
+		return true;
     }
 }
