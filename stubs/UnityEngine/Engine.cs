@@ -650,10 +650,11 @@ namespace UnityEngine
 			if (type == typeof(double)) return double.Parse(text, ci);
 			if (type == typeof(bool)) return text == "true";
 			if (type.IsEnum) return Enum.Parse(type, text);
-			float[] n = type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color)
+			float[] n = type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Vector4) || type == typeof(Color)
 				? text.Split(',').Select(s => float.Parse(s, ci)).ToArray() : null;
 			if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
 			if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0);
+			if (type == typeof(Vector4)) return new Vector4(n[0], n[1], n[2], n[3]);
 			if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
 			if (type.IsArray)
 			{
