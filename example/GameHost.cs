@@ -13,7 +13,7 @@ using UnityEngine;
 //                             NAME[i] the i-th child of that name);
 //                             OnClick goes to the object and HANDLER is called on the nearest holder that has it
 //   key NAME | keydown NAME | keyup NAME     a key press (Escape, LeftArrow, RightArrow, Space...)
-//   touch left|right | release               a finger on one half of the screen, then lifted
+//   touch left|right | touch X Y | release   a finger on one half of the screen (or at a point), then lifted
 //   type PATH TEXT            type into the UIInput at PATH
 //   pause | resume            the app goes to the background and comes back
 //   show                      print the active screens, coins, stars, the game state and the ball
@@ -65,7 +65,7 @@ public class GameHost
 			case "key": Input.PressKey(Key(words[1])); Engine.Step(); Input.ReleaseKey(Key(words[1])); Engine.Step(); break;
 			case "keydown": Input.PressKey(Key(words[1])); Engine.Step(); break;
 			case "keyup": Input.ReleaseKey(Key(words[1])); Engine.Step(); break;
-			case "touch": Input.Touch(new Vector3(Screen.width * (words[1] == "left" ? 0.25f : 0.75f), Screen.height * 0.5f, 0)); Engine.Step(); break;
+			case "touch": Input.Touch(TouchPoint(words)); Engine.Step(); break;
 			case "release": Input.Release(); Engine.Step(); break;
 			case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
 			case "pause": Engine.Pause(true); Engine.Step(); break;
@@ -73,6 +73,13 @@ public class GameHost
 			case "show": Show(); break;
 			default: m_Out.WriteLine("[host] unknown command: " + words[0]); break;
 		}
+	}
+
+	// a side of the screen, or a screen point in pixels from the bottom left
+	static Vector3 TouchPoint(string[] words)
+	{
+		if (words.Length > 2) return new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+		return new Vector3(Screen.width * (words[1] == "left" ? 0.25f : 0.75f), Screen.height * 0.5f, 0);
 	}
 
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name); }

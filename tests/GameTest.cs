@@ -40,6 +40,25 @@ public abstract class GameTest : IDisposable
 		Run("wait 3");
 	}
 
+	// close what opens over the lobby at start: the promotion and the attendance reward
+	protected void CloseStartModals()
+	{
+		Run("key Escape", "tap FrameModalAttend/button_ok onClickOk");
+	}
+
+	// the lobby's tile of a stage
+	protected static string Tile(int stage)
+	{
+		return "FrameMainLobby/scrollView_stage/grid/StageGroupListItem(Clone)[" + (stage / 15) + "]/StageListItem(Clone)[" + (stage % 15) + "]";
+	}
+
+	// frames until the condition holds, at most the seconds given
+	protected bool Until(System.Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds / Engine.FrameDelta && !done(); i++) Engine.Step();
+		return done();
+	}
+
 	protected void Run(params string[] commands)
 	{
 		foreach (string c in commands) Host.Execute(c);
