@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads' BannerView: remembers whether it is shown and records each show and hide.
+// Stand-in for Google Mobile Ads' BannerView: remembers whether it is shown and records when it is shown or hidden.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -25,14 +25,14 @@ namespace GoogleMobileAds.Api
 
 		public void Show()
 		{
+			if (!shown) Engine.Record("ads", "banner " + m_adUnitId + " show");
 			shown = true;
-			Engine.Record("ads", "banner " + m_adUnitId + " show");
 		}
 
 		public void Hide()
 		{
+			if (shown) Engine.Record("ads", "banner " + m_adUnitId + " hide");
 			shown = false;
-			Engine.Record("ads", "banner " + m_adUnitId + " hide");
 		}
 
 		public void Destroy()
