@@ -118,7 +118,8 @@ public class GameHost
 			{
 				MethodInfo m = b.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if (m == null) continue;
-				m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { target } : null);
+				try { m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { target } : null); }
+				catch (TargetInvocationException e) { m_Out.WriteLine("[error] " + handler + ": " + e.InnerException); }
 				return;
 			}
 		}

@@ -167,6 +167,7 @@ public class AndroidGameService : BaseGameService, RealTimeMultiplayerListener {
 		} else if (data[0] == (byte)MessageType.Country && data.Length >= 3) {	// 'c'
 			string _mOtherLocale = System.Text.Encoding.ASCII.GetString (data, 1, 2);
 			MgrGamePlay.Instance.otherPlayerCountry = _mOtherLocale;
+			RootBase.GetRoot.Notify(NOTIFICATION_TYPE.UPDATE_MULTI_OTHER_PLAYER_INFO);
 			if (GameDebug.GOOGLE_LOG) { Debug.Log("##### Other user Country: " + _mOtherLocale); }
 		} else if (data[0] == (byte)MessageType.End && data.Length >= 5) {	// 'e'
 			mOtherEndTime = (float)System.BitConverter.ToSingle (data, 1);
@@ -184,6 +185,7 @@ public class AndroidGameService : BaseGameService, RealTimeMultiplayerListener {
 		} else if (data[0] == (byte)MessageType.WinLose && data.Length >= 9) {	// 'w'
 			MgrGamePlay.Instance.otherPlayerWin = (int)System.BitConverter.ToInt32 (data, 1);
 			MgrGamePlay.Instance.otherPlayerLose = (int)System.BitConverter.ToInt32 (data, 5);
+			RootBase.GetRoot.Notify(NOTIFICATION_TYPE.UPDATE_MULTI_OTHER_PLAYER_INFO);
 			if (GameDebug.GOOGLE_LOG) { Debug.Log("##### other use win/lose/level: " + MgrGamePlay.Instance.otherPlayerWin + ", " + MgrGamePlay.Instance.otherPlayerLose); }
 		} else if (data[0] == (byte)MessageType.FirstStartPosition && data.Length >= 9) {	// 'f'
 			firstXOther = (float)System.BitConverter.ToSingle (data, 1);
