@@ -133,6 +133,7 @@ namespace Servers
 			}
 			context.Response.StatusCode = response.Status;
 			context.Response.ContentType = response.ContentType;
+			context.Response.ContentLength64 = response.Body.Length;
 			context.Response.OutputStream.Write(response.Body, 0, response.Body.Length);
 			context.Response.Close();
 		}
