@@ -16,7 +16,7 @@ using UnityEngine;
 //   touch left|right | touch X Y | release   a finger on one half of the screen (or at a point), then lifted
 //   type PATH TEXT            type into the UIInput at PATH
 //   pause | resume            the app goes to the background and comes back
-//   show                      print the active screens, coins, stars, the game state and the ball
+//   show                      print the active screens, coins, stars, the game state and the ball (and the other's)
 // It prints what OpenURL, Quit, the store, the ads and the other outside services were asked to do.
 public class GameHost
 {
@@ -166,6 +166,9 @@ public class GameHost
 			Vector3 p = play.ballObject.transform.localPosition;
 			Vector2 cell = play.getCoordinate(new Vector2(p.x, p.y));
 			m_Out.WriteLine("state " + play.getGamePlayState() + "  ball " + p + " cell (" + cell.x + ", " + cell.y + ")");
+			MgrGPG gpg = UnityEngine.Object.FindObjectOfType<MgrGPG>();
+			if (gpg != null && gpg.gameService.MultiBall != null && gpg.gameService.MultiBall.gameObject.activeInHierarchy)
+				m_Out.WriteLine("other ball " + gpg.gameService.MultiBall.localPosition);
 		}
 	}
 
