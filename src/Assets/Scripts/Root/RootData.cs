@@ -63,8 +63,11 @@ public class RootData : MonoBehaviour
 		{
 			MgrNative.instance.SetUUID();
 
-			MgrNative.instance.SetLanguage();
-			MgrNative.instance.SetLocale();
+			// 윈도우(개발용)는 기기 대신 stageData/localization.txt 의 언어와 지역을 쓴다.
+			if(Application.platform != RuntimePlatform.WindowsPlayer && Application.platform != RuntimePlatform.WindowsEditor) {
+				MgrNative.instance.SetLanguage();
+				MgrNative.instance.SetLocale();
+			}
 
 			setProductCurrency();
 
