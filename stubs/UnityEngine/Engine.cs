@@ -213,7 +213,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static bool Send(GameObject go, string name, object value, bool includeDisabled)
+		internal static bool Send(GameObject go, string name, object value)
 		{
 			bool received = false;
 			foreach (Component c in new List<Component>(go.m_Components))
@@ -271,13 +271,15 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type)
+		internal static Component AddComponent(GameObject go, Type type) { return AddComponent(go, type, 0); }
+
+		static Component AddComponent(GameObject go, Type type, int depth)
 		{
 			if (type == typeof(Transform)) return go.transform;
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
-			if (go.m_Placeholder) FillReferences(c, 0);
+			if (go.m_Placeholder) FillReferences(c, depth);
 			if (c is MonoBehaviour) s_Behaviours.Add((MonoBehaviour)c);
 			if (s_Loading == 0 && go.activeInHierarchy) Wake(c);
 			return c;
@@ -298,7 +300,7 @@ namespace UnityEngine
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && CanStandIn(f.FieldType) && f.FieldType != c.GetType())
 				{
 					GameObject child = ChildFor(c.gameObject, f.Name).gameObject;
-					Component fc = child.FindComponent(f.FieldType) ?? AddComponentAt(child, f.FieldType, depth + 1);
+					Component fc = child.FindComponent(f.FieldType) ?? AddComponent(child, f.FieldType, depth + 1);
 					f.SetValue(c, fc);
 				}
 			}
@@ -308,17 +310,6 @@ namespace UnityEngine
 		{
 			foreach (Transform t in go.transform.m_Children) if (t.name == name) return t;
 			return new GameObject(name, true, go.transform).transform;
-		}
-
-		static Component AddComponentAt(GameObject go, Type type, int depth)
-		{
-			Component c = (Component)Activator.CreateInstance(type, true);
-			c.m_GameObject = go;
-			go.m_Components.Add(c);
-			FillReferences(c, depth);
-			if (c is MonoBehaviour) s_Behaviours.Add((MonoBehaviour)c);
-			if (s_Loading == 0 && go.activeInHierarchy) Wake(c);
-			return c;
 		}
 
 		static void Wake(Component c)
@@ -407,7 +398,7 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> ActiveObjects() { return AllObjects(false); }
 
 		// for the host: a message to an object's scripts, as NGUI sends OnClick
-		public static void Message(GameObject go, string name) { if (go.activeInHierarchy) Send(go, name, null, true); }
+		public static void Message(GameObject go, string name) { if (go.activeInHierarchy) Send(go, name, null); }
 
 		internal static IEnumerable<GameObject> AllObjects(bool includeInactive)
 		{
@@ -490,13 +481,14 @@ namespace UnityEngine
 			return go;
 		}
 
+		// the engine's own components keep all their state when cloned; the others keep what Unity serializes
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
 			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && t.Namespace != "UnityEngine" && t.Assembly == typeof(Engine).Assembly && !IsStandIn(t)) continue;
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && t.Namespace != "UnityEngine") continue;
 					if (f.IsInitOnly) continue;
 					object v = f.GetValue(from);
 					Object o = v as Object;
@@ -515,10 +507,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		// stand-in components (NGUI, physics...) keep all their state when cloned; the game's own keep what Unity serializes
-		static bool IsStandIn(Type t) { return t.Namespace == "UnityEngine" || t.Assembly != typeof(Engine).Assembly || s_StandInTypes.Contains(t); }
-		public static readonly HashSet<Type> s_StandInTypes = new HashSet<Type>();
 
 		static void Activate(GameObject go)
 		{

@@ -147,7 +147,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			if (!activeInHierarchy) return;
-			if (!Engine.Send(this, methodName, value, true))
+			if (!Engine.Send(this, methodName, value))
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 

@@ -186,7 +186,7 @@ namespace UnityEngine
 
 		static void Message(Collider2D to, string name, object arg)
 		{
-			if (Live(to)) Engine.Send(to.gameObject, name, arg, true);
+			if (Live(to)) Engine.Send(to.gameObject, name, arg);
 		}
 
 		static bool Contains(List<Pair> list, Collider2D a, Collider2D b)
