@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, kept plain: no forces and no separation. Each fixed step every active
 // Rigidbody2D's colliders are tested against every other active, enabled collider (circles and boxes in world
-// space) and the overlaps that begin, last or end are sent as trigger or collision messages to both sides.
+// space; solid pairs within Unity's contact offset) and the contacts that begin, last or end are sent as trigger
+// or collision messages to both sides.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -143,7 +144,7 @@ namespace UnityEngine
 					foreach (Collider2D b in colliders)
 					{
 						if (b.gameObject == a.gameObject || Contains(now, a, b)) continue;
-						if (Overlaps(a, b)) now.Add(new Pair { a = a, b = b });
+						if (Overlaps(a, b, a.isTrigger || b.isTrigger ? 0 : ContactOffset)) now.Add(new Pair { a = a, b = b });
 					}
 				}
 			}
@@ -212,20 +213,23 @@ namespace UnityEngine
 			return m > 1e-5f ? d / m : Vector2.zero;
 		}
 
-		internal static bool Overlaps(Collider2D a, Collider2D b)
+		// solid shapes touch within Unity's default contact offset; triggers only when they overlap
+		const float ContactOffset = 0.01f;
+
+		internal static bool Overlaps(Collider2D a, Collider2D b, float margin)
 		{
 			CircleCollider2D ca = a as CircleCollider2D, cb = b as CircleCollider2D;
 			if (ca != null && cb != null)
-				return Vector2.Distance(ca.center, cb.center) < ca.WorldRadius + cb.WorldRadius;
+				return Vector2.Distance(ca.center, cb.center) < ca.WorldRadius + cb.WorldRadius + margin;
 			if (ca != null || cb != null)
 			{
 				CircleCollider2D circle = ca ?? cb;
 				Collider2D box = ca != null ? b : a;
 				Vector2 nearest = Nearest(box, circle.center);
-				return Vector2.Distance(nearest, circle.center) < circle.WorldRadius;
+				return Vector2.Distance(nearest, circle.center) < circle.WorldRadius + margin;
 			}
 			Vector2 d = a.center - b.center, h = a.HalfSize + b.HalfSize;
-			return Mathf.Abs(d.x) < h.x && Mathf.Abs(d.y) < h.y;
+			return Mathf.Abs(d.x) < h.x + margin && Mathf.Abs(d.y) < h.y + margin;
 		}
 
 		// the point on the box nearest the circle's centre; between two boxes the middle of their overlap
