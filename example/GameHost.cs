@@ -14,6 +14,7 @@ using UnityEngine;
 //                             OnClick goes to the object and HANDLER is called on the nearest holder that has it
 //   key NAME | keydown NAME | keyup NAME     a key press (Escape, LeftArrow, RightArrow, Space...)
 //   touch left|right | touch X Y | release   a finger on one half of the screen (or at a point), then lifted
+//   drag PATH DX DY           drag the scroll view at PATH by DX, DY pixels
 //   type PATH TEXT            type into the UIInput at PATH
 //   pause | resume            the app goes to the background and comes back
 //   show                      print the active screens, coins, stars, the game state and the ball (and the other's)
@@ -67,6 +68,7 @@ public class GameHost
 			case "keyup": Input.ReleaseKey(Key(words[1])); Engine.Step(); break;
 			case "touch": Input.Touch(TouchPoint(words)); Engine.Step(); break;
 			case "release": Input.Release(); Engine.Step(); break;
+			case "drag": Drag(words[1], float.Parse(words[2]), float.Parse(words[3])); break;
 			case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
 			case "pause": Engine.Pause(true); Engine.Step(); break;
 			case "resume": Engine.Pause(false); Engine.Step(); break;
@@ -124,6 +126,15 @@ public class GameHost
 			}
 		}
 		m_Out.WriteLine("[host] no handler " + handler + " above " + path);
+	}
+
+	// the player drags a scroll view's content by DX, DY pixels
+	void Drag(string path, float dx, float dy)
+	{
+		GameObject target = Find(path);
+		if (target == null || !target.activeInHierarchy) { m_Out.WriteLine("[host] not on screen: " + path); return; }
+		target.GetComponent<UIScrollView>().Drag(new Vector3(dx, dy, 0));
+		Engine.Step();
 	}
 
 	void Type(string path, string text)

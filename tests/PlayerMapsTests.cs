@@ -145,12 +145,9 @@ public class PlayerMapsTests : GameTest
 		Assert.Equal(MapServer.PageSize, Titles().Length);
 		Assert.Equal("map 25", Titles()[0]);
 
-		// NGUI 의 스크롤이 목록 끝의 항목을 보이게 했을 때
-		Host.Find(List + "item_2_2").GetComponent<PlayMapListItem>().InScroll();
-		Run("wait 0.1");
+		Run("drag " + Maps + "LeftAnchor/scrollView 0 200");
 		Assert.Equal(10, ToolData.instance.listMapData.Count);
-		Host.Find(List + "item_8_8").GetComponent<PlayMapListItem>().InScroll();
-		Run("wait 0.1");
+		Run("drag " + Maps + "LeftAnchor/scrollView 0 400");
 		Assert.Equal(20, ToolData.instance.listMapData.Count);
 		Assert.Equal("map 6", (Host.Find(Maps + "LeftAnchor/scrollView").GetComponent<PlayerMapScrollView>().m_dataList[19] as ResponseStageData).title);
 		Assert.False(Active("RootGame/2DCamera/panel_loading"));

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIScrollView: the host never drags, so it stays still at its start.
+// Stand-in for NGUI's UIScrollView: the host drags it; the content moves with the view and the panel's clip region
+// the other way, and the drag is its momentum for that frame.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -11,6 +12,8 @@ public class UIScrollView : MonoBehaviour
 
 	public Movement movement = Movement.Horizontal;
 
+	Vector3 m_momentum;
+
 	public bool isDragging
 	{
 		get { return false; }
@@ -18,7 +21,7 @@ public class UIScrollView : MonoBehaviour
 
 	public Vector3 currentMomentum
 	{
-		get { return Vector3.zero; }
+		get { return m_momentum; }
 	}
 
 	public UIPanel panel
@@ -26,11 +29,26 @@ public class UIScrollView : MonoBehaviour
 		get { return GetComponent<UIPanel>(); }
 	}
 
+	public void Drag(Vector3 delta)
+	{
+		transform.localPosition += delta;
+		panel.clipOffset -= new Vector2(delta.x, delta.y);
+		m_momentum = delta;
+	}
+
+	void LateUpdate()
+	{
+		m_momentum = Vector3.zero;
+	}
+
 	public void SetDragAmount(float x, float y, bool updateScrollbars)
 	{
 	}
 
+	// 처음 위치로 되돌린다.
 	public void ResetPosition()
 	{
+		transform.localPosition += new Vector3(panel.clipOffset.x, panel.clipOffset.y, 0f);
+		panel.clipOffset = Vector2.zero;
 	}
 }
