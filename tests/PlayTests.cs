@@ -117,7 +117,7 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void ItemsPlaceABlockShieldAMineAndDropWhileCoinsSkipTheStage()
+	public void ItemsPlaceABlockShieldAMineAndDropTheShopRefillsThemAndCoinsSkipTheStage()
 	{
 		StartStage(7);
 		for (int i = 0; i < 3; i++) UserData.instance.setItemCount(i, 1);
@@ -140,8 +140,10 @@ public class PlayTests : GameTest
 
 		Run("tap " + Items + "button_item_0 onClickItem");
 		Assert.True(Shown<FrameModalShop>());
+		Run("tap FrameModalShop/contents/panel_item/item_0 onClickItemProduct");
+		Assert.Equal(SHOP_PRODUCT.PRODUCT_AMOUNT_ITEM[0].ToString(), Text(Items + "button_item_0/label"));
 		Run("tap FrameModalShop onClickClose", "tap " + Items + "panel_stageskip/button_skip onClickItem", "tap FrameModalAlert/contents/button_o OnOK");
-		Assert.Equal(500, UserData.instance.getCoin());
+		Assert.Equal(1500 - SHOP_PRODUCT.PRODUCT_PRICE_ITEM[0] - 1000, UserData.instance.getCoin());
 		Assert.Equal(8, UserData.instance.getCurrentStageIndex());
 	}
 }
