@@ -19,6 +19,20 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void TablesAreLookedUpByFieldValue()
+	{
+		StartToLobby();
+		Assert.Equal(20, MgrTable.GetList<StageTableData>().Count);
+		Assert.Equal("stage_004", MgrTable.GetValue<StageTableData>("uid", "3").fileName);
+		Assert.Equal(1, MgrTable.GetValue<StageTableData>("uid", "0").tutorial);
+		Assert.Null(MgrTable.GetValue<StageTableData>("uid", "20"));
+
+		MgrTable.AddTable<StageTableData>("[{\"uid\":0,\"fileName\":\"mine\",\"type\":\"USER\"}]");
+		Assert.Single(MgrTable.GetList<StageTableData>());
+		Assert.Equal(STAGE_TABLE_DATA_TYPE.USER, MgrTable.GetValue<StageTableData>("fileName", "mine").type);
+	}
+
+	[Fact]
 	public void UserDataIsKeptAcrossARestart()
 	{
 		StartToLobby();
