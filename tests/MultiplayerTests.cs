@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using UnityEngine;
@@ -50,10 +49,9 @@ public class MultiplayerTests : GameTest
 			return Ask(HttpMethod.Post, path, new FormUrlEncodedContent(form));
 		}
 
-		// HTTP/1.0 as the game's client asks, so answers come whole
 		string Ask(HttpMethod method, string path, HttpContent content)
 		{
-			HttpRequestMessage request = new HttpRequestMessage(method, m_Url + "/relay/" + path) { Version = HttpVersion.Version10, Content = content };
+			HttpRequestMessage request = new HttpRequestMessage(method, m_Url + "/relay/" + path) { Content = content };
 			return s_Http.Send(request).Content.ReadAsStringAsync().Result;
 		}
 	}

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Http;
 using UnityEngine;
 
@@ -132,8 +131,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		{
 			string url = Engine.Setting("GAME_SERVER", "http://127.0.0.1:8765") + "/relay/" + path;
 			HttpRequestMessage request = new HttpRequestMessage(fields.Length == 0 ? HttpMethod.Get : HttpMethod.Post, url);
-			// HTTP/1.0: the answer comes in one piece, not chunked (a chunked end waits some 40 ms on TCP's delayed ack)
-			request.Version = HttpVersion.Version10;
 			if (fields.Length > 0)
 			{
 				Dictionary<string, string> form = new Dictionary<string, string>();
