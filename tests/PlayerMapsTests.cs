@@ -41,13 +41,17 @@ public class PlayerMapsTests : GameTest
 
 	void OpenPlayerMaps() { Run("tap FrameMainLobby/LeftAnchor/panel_menu_0/button_mapEditor onClickMenus"); }
 
-	// the titles the list shows, in its order
-	string[] Titles()
+	// the list's items in use
+	IEnumerable<PlayMapListItem> Items()
 	{
 		return Host.Find(Maps + "LeftAnchor/scrollView").transform.Cast<Transform>()
-			.Select(t => t.GetComponents<PlayMapListItem>().FirstOrDefault()).Where(i => i != null && i.gameObject.activeSelf)
-			.OrderBy(i => i.m_dataIndex).Select(i => i.transform.FindChild("label_title").GetComponent<UILabel>().text).ToArray();
+			.Select(t => t.GetComponents<PlayMapListItem>().FirstOrDefault()).Where(i => i != null && i.gameObject.activeSelf);
 	}
+
+	static string Title(PlayMapListItem item) { return item.transform.FindChild("label_title").GetComponent<UILabel>().text; }
+
+	// the titles the list shows, in its order
+	string[] Titles() { return Items().OrderBy(i => i.m_dataIndex).Select(Title).ToArray(); }
 
 	[Fact]
 	public void TabsListTheNewestTheRatedMineAndTheSearchedMaps()
@@ -136,61 +140,63 @@ public class PlayerMapsTests : GameTest
 		Assert.False(Active(Maps + "GridTopAnchor/button_report"));
 	}
 
+	// the titles the list shows in its clip region, each once, as it is dragged up to its end 100 pixels at a time
+	string[] ScrolledTitles()
+	{
+		List<string> seen = new List<string>();
+		UIPanel panel = Host.Find(Maps + "LeftAnchor/scrollView").GetComponent<UIPanel>();
+		for (int drag = 0; drag < 60; drag++, Run("drag " + Maps + "LeftAnchor/scrollView 0 100"))
+			seen.AddRange(Items().Where(i => panel.IsVisible(i.m_background)).OrderByDescending(i => i.transform.localPosition.y)
+				.Select(Title).Where(t => !seen.Contains(t)).ToList());
+		return seen.ToArray();
+	}
+
 	[Fact]
 	public void AnItemNearTheListEndScrollingInLoadsTheNextPage()
 	{
 		ToQuietLobby();
-		for (int i = 1; i <= 25; i++) Server.Upload("map " + i, "someone-1234567", SmallMap());
+		for (int i = 1; i <= 45; i++) Server.Upload((i % 2 == 1 ? "map " : "hop ") + i, "someone-1234567", SmallMap());
 		OpenPlayerMaps();
-		Assert.Equal(MapServer.PageSize, Titles().Length);
-		Assert.Equal("map 25", Titles()[0]);
-
-		Run("drag " + Maps + "LeftAnchor/scrollView 0 200");
-		Assert.Equal(10, ToolData.instance.listMapData.Count);
-		Run("drag " + Maps + "LeftAnchor/scrollView 0 400");
-		Assert.Equal(20, ToolData.instance.listMapData.Count);
-		Assert.Equal("map 6", (Host.Find(Maps + "LeftAnchor/scrollView").GetComponent<PlayerMapScrollView>().m_dataList[19] as ResponseStageData).title);
+		Assert.Equal(Server.Maps.OrderByDescending(m => m.id).Select(m => m.title), ScrolledTitles());
 		Assert.False(Active("RootGame/2DCamera/panel_loading"));
+
+		// 두 페이지가 넘는 검색 결과, 마지막 페이지의 맵을 미리 보고 플레이한다
+		Run("tap " + Maps + "panel_top/RightAnchor/button_search onClickMenus", "type FrameModalInput/input_text map", "tap FrameModalInput/button_confirm onClickConfirm");
+		Assert.Equal(Enumerable.Range(0, 23).Select(i => "map " + (45 - 2 * i)), ScrolledTitles());
+		Run("tap " + List + Items().First(i => Title(i) == "map 1").name, "wait 0.5", "tap " + Maps + "GridBottomAnchor/button_play onClickMenus");
+		Assert.Equal(1, ToolData.instance.selectedMapId);
+		Assert.Equal(GAME_PLAY_TYPE.PLAYER_MAP_PLAY, MgrGamePlay.Instance.getGamePlayType());
 	}
 
 	[Fact]
 	public void ListPagesContinueTheirOrderUntilTheEnd()
 	{
-		for (int i = 1; i <= 25; i++) Server.Upload("map " + i, "someone-1234567", "1").recommend_count = i % 4;
+		for (int i = 1; i <= 30; i++) Server.Upload("map " + i, "someone-1234567", "1").recommend_count = i % 4;
 		ToQuietLobby();
 		ToolData tool = ToolData.instance;
 		Action none = () => { };
 
-		tool.isPageScrollView = true;
 		tool.clearMapList();
 		tool.sendLoadMapListByRating(1, none);
-		for (int page = 2; page <= 4; page++) tool.sendLoadMapListByIndex(page, none);
+		for (int page = 2; page <= 3; page++) tool.sendLoadMapListByIndex(page, none);
 		Run("wait 0.1");
 		IEnumerable<int> rated = Server.Maps.OrderByDescending(m => m.recommend_count).ThenByDescending(m => m.id).Select(m => m.id);
 		Assert.Equal(rated, tool.listMapData.Keys);
-		Assert.Equal(4, tool.nextLoadMapPageIndex);
-
-		// 검색 결과는 페이지를 넘기지 않는다
-		tool.isPageScrollView = false;
-		tool.clearMapList();
-		tool.sendLoadMapListBySearch("map 1", 1, none);
-		tool.sendLoadMapListByIndex(2, none);
-		Run("wait 0.1");
-		Assert.Equal(new[] { 19, 18, 17, 16, 15, 14, 13, 12, 11, 10 }, tool.listMapData.Keys);
+		Assert.Equal(3, tool.nextLoadMapPageIndex);
 
 		// 처음 들어올 때는 최신 맵부터
 		tool.clearMapList();
 		tool.sendLoadMapListByIndex(1, none);
 		tool.sendLoadMapListByIndex(2, none);
 		Run("wait 0.1");
-		Assert.Equal(Enumerable.Range(6, 20).Reverse(), tool.listMapData.Keys);
+		Assert.Equal(Enumerable.Range(1, 30).Reverse(), tool.listMapData.Keys);
 	}
 
 	[Fact]
 	public void MapServerAnswersASearchAndAPage()
 	{
-		for (int i = 1; i <= 12; i++) Server.Upload("map " + i, "someone-1234567", "1");
-		Assert.Equal(new[] { "map 12", "map 11", "map 10", "map 1" }, Titles(Ask("list", "title", "MAP 1", "page", "1")));
+		for (int i = 1; i <= 22; i++) Server.Upload("map " + i, "someone-1234567", "1");
+		Assert.Equal(new[] { "map 22", "map 21", "map 20", "map 2" }, Titles(Ask("list", "title", "MAP 2", "page", "1")));
 		Assert.Equal(new[] { "map 2", "map 1" }, Titles(Ask("list", "order", "new", "page", "2")));
 		Assert.Empty(Titles(Ask("list", "order", "new", "page", "3")));
 	}

@@ -9,7 +9,7 @@ namespace Servers
 	public class MapServer : IServerPart
 	{
 		// maps a list page holds
-		public const int PageSize = 10;
+		public const int PageSize = 20;
 
 		public class Map
 		{

@@ -112,7 +112,7 @@ public class ToolData
 		send("upload", form, (response) => success());
 	}
 
-	// 첫 페이지는 최신 맵, 다음 페이지는 지금 목록을 이어서 (페이지로 넘기지 않는 목록은 더 받지 않는다)
+	// 첫 페이지는 최신 맵, 다음 페이지는 지금 목록(검색 포함)을 이어서
 	public void sendLoadMapListByIndex( int page, Action callback )
 	{
 		if( page <= 1 )
@@ -120,13 +120,9 @@ public class ToolData
 			isPageScrollView = true;
 			sendLoadMapListByNew( page, callback );
 		}
-		else if( isPageScrollView )
-		{
-			sendLoadMapList( m_listOrder, m_listTitle, page, callback );
-		}
 		else
 		{
-			callback();
+			sendLoadMapList( m_listOrder, m_listTitle, page, callback );
 		}
 	}
 
