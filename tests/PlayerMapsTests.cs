@@ -159,6 +159,8 @@ public class PlayerMapsTests : GameTest
 		OpenPlayerMaps();
 		Assert.Equal(Server.Maps.OrderByDescending(m => m.id).Select(m => m.title), ScrolledTitles());
 		Assert.False(Active("RootGame/2DCamera/panel_loading"));
+		Run("tap " + Maps + "panel_top/LeftAnchor/button_random onClickMenus");
+		Assert.Equal(Server.Maps.Select(m => m.title).OrderBy(t => t), ScrolledTitles().OrderBy(t => t));
 
 		// 두 페이지가 넘는 검색 결과, 마지막 페이지의 맵을 미리 보고 플레이한다
 		Run("tap " + Maps + "panel_top/RightAnchor/button_search onClickMenus", "type FrameModalInput/input_text map", "tap FrameModalInput/button_confirm onClickConfirm");

@@ -24,6 +24,8 @@ namespace Servers
 
 		public readonly List<Map> Maps = new List<Map>();
 		readonly Random m_Random = new Random();
+		// the random order is drawn again for each first page and kept for the pages after it
+		int m_RandomSeed;
 
 		public Map Upload(string title, string userId, string csv)
 		{
@@ -73,11 +75,13 @@ namespace Servers
 			string title = request.Field("title") ?? "";
 			IEnumerable<Map> maps = Maps.Where(m => m.title.IndexOf(title, StringComparison.OrdinalIgnoreCase) >= 0);
 			string order = request.Field("order");
-			if (order == "random") maps = maps.OrderBy(m => m_Random.Next());
-			else if (order == "rating") maps = maps.OrderByDescending(m => m.recommend_count).ThenByDescending(m => m.id);
-			else maps = maps.OrderByDescending(m => m.id);
 			int page;
 			if (!int.TryParse(request.Field("page"), out page)) page = 1;
+			if (order == "random" && page <= 1) m_RandomSeed = m_Random.Next();
+			Random shuffle = new Random(m_RandomSeed);
+			if (order == "random") maps = maps.OrderBy(m => shuffle.Next());
+			else if (order == "rating") maps = maps.OrderByDescending(m => m.recommend_count).ThenByDescending(m => m.id);
+			else maps = maps.OrderByDescending(m => m.id);
 			return maps.Skip((page - 1) * PageSize).Take(PageSize).ToList();
 		}
 	}
