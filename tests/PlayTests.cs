@@ -48,7 +48,16 @@ public class PlayTests : GameTest
 		Assert.Equal(3, UserData.instance.getStageState(1));
 		Assert.Equal(1, UserData.instance.getLastClearStageIndex());
 
-		Run("tap FrameModalGameClear/button_retry onClickButton", "wait 0.5");
+		// the back key goes to the menu; the next clear screen takes its first tap
+		Run("key Escape", "wait 0.5");
+		Assert.True(Shown<FrameMainLobby>());
+		Assert.Equal("stage_clear0", Host.Find(Tile(1) + "/sprite_background").GetComponent<UISprite>().spriteName);
+		Assert.Equal("stage_unlock", Host.Find(Tile(2) + "/sprite_background").GetComponent<UISprite>().spriteName);
+		Assert.Equal("stage_lock", Host.Find(Tile(3) + "/sprite_background").GetComponent<UISprite>().spriteName);
+		Run("tap " + Tile(1), "touch right");
+		Assert.True(Until(Shown<FrameModalGameClear>, 15));
+
+		Run("release", "wait 1", "tap FrameModalGameClear/button_retry onClickButton", "wait 0.5");
 		Assert.Equal(GAME_PLAY_STATE.PLAY, Play.getGamePlayState());
 		Assert.Equal(new Vector2(Play.currentGridMapData.beginX, Play.currentGridMapData.beginY), BallCell());
 		Run("touch right");
@@ -58,12 +67,6 @@ public class PlayTests : GameTest
 		Run("release", "wait 1", "tap FrameModalGameClear/button_next onClickButton", "wait 0.5");
 		Assert.Equal(2, UserData.instance.getCurrentStageIndex());
 		Assert.Equal(GAME_PLAY_STATE.PLAY, Play.getGamePlayState());
-
-		Run("key Escape", "tap FrameModalGamePause/button_menu onClickButton", "wait 0.5");
-		Assert.True(Shown<FrameMainLobby>());
-		Assert.Equal("stage_clear0", Host.Find(Tile(1) + "/sprite_background").GetComponent<UISprite>().spriteName);
-		Assert.Equal("stage_unlock", Host.Find(Tile(2) + "/sprite_background").GetComponent<UISprite>().spriteName);
-		Assert.Equal("stage_lock", Host.Find(Tile(3) + "/sprite_background").GetComponent<UISprite>().spriteName);
 	}
 
 	[Fact]

@@ -36,15 +36,14 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void UnpaidGoldAddsNoCoinsAndTheShopSaysSo()
+	public void UnpaidGoldAddsNoCoinsAndHidesTheLoading()
 	{
 		OpenShop(10);
 		Run("tap " + Gold + "item_0 onClickGoldProduct");
 		Assert.Contains("[store] purchase com.example.bounceballking1.gold0: unpaid", Engine.Records);
 		Assert.Equal(10, UserData.instance.getCoin());
-		Assert.True(Active("FrameModalAlert/contents/button_ok"));
-		Assert.Equal("com.example.bounceballking1.gold0: payment not made", Text("FrameModalAlert/contents/label_message"));
 		Assert.False(Active("RootGame/2DCamera/panel_loading"));
+		Assert.True(Active("FrameModalShop"));
 	}
 
 	[Fact]

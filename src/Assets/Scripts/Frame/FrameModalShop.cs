@@ -135,7 +135,6 @@ public class FrameModalShop : FrameBase {
         Action<string> onFail = (error) =>
         {
             m_Root.ShowLoading(false,false);
-            m_Root.ShowAlert(error, AlertButtonType.OK, null, null, 0);
         };
 
         m_Root.ShowLoading(true,false);

@@ -31,6 +31,7 @@ public class FrameModalGameClear : FrameBase
 	public override void OnEnter()
 	{
 		base.OnEnter();
+		ignoreButton = false;
 		int totalRewardCoin = 0;
 
 		tweens.Clear();
