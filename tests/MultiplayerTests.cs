@@ -147,9 +147,13 @@ public class MultiplayerTests : GameTest
 	public void TwoPlayersRaceAndTheFirstAtTheFlagWins()
 	{
 		ToLobby();
+		// alone in the waiting room, the back key leaves it: the lobby is usable again and the relay forgets the game
+		Run("tap FrameMainLobby/RightAnchor/panel_menu_1/button_multiplay onClickMenus", "wait 0.1", "key Escape");
+		Assert.False(Active("RootGame/2DCamera/panel_loading"));
+		Assert.False(Shown<FrameModalGameExit>());
 		Peer peer = StartRace();
-		Assert.Equal(1, Engine.Records.Count(r => r == "[social] show waiting room"));
-		Assert.Equal(new[] { "peer p1 " + GameDebug.nickname }, peer.Events);
+		Assert.Equal(2, Engine.Records.Count(r => r == "[social] show waiting room"));
+		Assert.Equal(new[] { "peer p2 " + GameDebug.nickname }, peer.Events);
 		Assert.Equal("Rival", MgrGamePlay.Instance.otherPlayerName);
 		Assert.Equal("W : 3", Host.Find(OtherInfo + "label_win").GetComponent<UILabel>().text);
 
@@ -173,7 +177,7 @@ public class MultiplayerTests : GameTest
 
 		Run("tap FrameModalGameMultiResult/button_retry onClickButton", "wait 0.5");
 		Assert.True(Active("FrameMainLobby"));
-		Assert.Equal(2, Engine.Records.Count(r => r == "[social] quick game"));
+		Assert.Equal(3, Engine.Records.Count(r => r == "[social] quick game"));
 		new Peer(Servers.Url, "Rival2");
 		Run("wait 0.1");
 		Assert.Contains("[social] room connected with Rival2", Engine.Records);

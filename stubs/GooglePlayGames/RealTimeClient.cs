@@ -1,5 +1,6 @@
 // Stand-in for Google Play Games' real-time multiplayer client: a room is a place at the relay of the local servers (setting GAME_SERVER),
 // which pairs two quick games; the room's news is polled once a frame and told to the listener as Play Games does.
+// The back key while the waiting room is shown leaves it, as on a device.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		RealTimeMultiplayerListener m_listener;
 		Participant m_self;
 		Participant m_other;
+		bool m_waitingRoom;
 
 		public void CreateQuickGame(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
 		{
@@ -36,6 +38,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			m_listener = listener;
 			m_self = self;
 			m_other = null;
+			m_waitingRoom = false;
 			Engine.NextFrame(() =>
 			{
 				if (m_self == self)
@@ -48,6 +51,18 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
 		void poll(Participant self)
 		{
+			// the back key leaves the waiting room: the relay forgets this game and the room setup fails
+			if (m_waitingRoom && Input.GetKeyDown(KeyCode.Escape))
+			{
+				RealTimeMultiplayerListener listener = m_listener;
+				relay("leave", "id", self.ParticipantId);
+				m_listener = null;
+				m_self = null;
+				m_waitingRoom = false;
+				Engine.Record("social", "left waiting room");
+				Engine.NextFrame(() => listener.OnRoomConnected(false));
+				return;
+			}
 			foreach (string line in relay("poll?id=" + self.ParticipantId).Split('\n'))
 			{
 				if (m_self != self)
@@ -58,6 +73,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 				if (words[0] == "peer")
 				{
 					m_other = new Participant(words[1], words[2]);
+					m_waitingRoom = false;
 					Engine.Record("social", "room connected with " + words[2]);
 					m_listener.OnRoomConnected(true);
 					m_listener.OnPeersConnected(new string[] { words[1] });
@@ -83,6 +99,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		public void ShowWaitingRoomUI()
 		{
 			Engine.Record("social", "show waiting room");
+			m_waitingRoom = true;
 		}
 
 		public void LeaveRoom()
