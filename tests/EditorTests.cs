@@ -106,10 +106,11 @@ public class EditorTests : GameTest
 		Assert.True(Active("FrameModalInput"));
 		Assert.Empty(server.Maps);
 
-		Run("type FrameModalInput/input_text my first map", "tap FrameModalInput/button_confirm onClickConfirm");
+		// 영문과 숫자만, 30 자까지
+		Run("type FrameModalInput/input_text my first map with 3 hops over the long gap", "tap FrameModalInput/button_confirm onClickConfirm");
 		Assert.False(Active("FrameModalInput"));
 		MapServer.Map uploaded = Assert.Single(server.Maps);
-		Assert.Equal("my first map", uploaded.title);
+		Assert.Equal("myfirstmapwith3hopsoverthelong", uploaded.title);
 		Assert.Equal(UserData.instance.UUID, uploaded.user_id);
 		Assert.Equal(map, uploaded.csv);
 		Assert.Equal(1, UserData.instance.getMakeMapCount());
@@ -119,7 +120,7 @@ public class EditorTests : GameTest
 		Run("tap FrameModalAlert/contents/button_ok OnOK");
 		Assert.True(Active("FrameMainPlayerMaps"));
 		Assert.False(Active("FrameMainGameTool"));
-		Assert.Equal("my first map", Text("FrameMainPlayerMaps/LeftAnchor/scrollView/item_0_0/label_title"));
+		Assert.Equal("myfirstmapwith3hopsoverthelong", Text("FrameMainPlayerMaps/LeftAnchor/scrollView/item_0_0/label_title"));
 	}
 
 	[Fact]
