@@ -36,6 +36,7 @@ public class ToolData
 	public Dictionary<int, ResponseStageData> listMapData = new Dictionary<int, ResponseStageData>();
 	public int nextLoadMapPageIndex = 1;
 	public bool isMyMap;
+	// 목록 화면이 정하는 값: 페이지는 검색을 포함한 모든 목록이 이어서 받는다
 	public bool isPageScrollView = true;
 	public bool isScrollviewInit;
 
@@ -116,14 +117,9 @@ public class ToolData
 	public void sendLoadMapListByIndex( int page, Action callback )
 	{
 		if( page <= 1 )
-		{
-			isPageScrollView = true;
 			sendLoadMapListByNew( page, callback );
-		}
 		else
-		{
 			sendLoadMapList( m_listOrder, m_listTitle, page, callback );
-		}
 	}
 
 	public void sendLoadMapListByNew( int page, Action callback )
