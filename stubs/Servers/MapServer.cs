@@ -77,9 +77,12 @@ namespace Servers
 			string order = request.Field("order");
 			int page;
 			if (!int.TryParse(request.Field("page"), out page)) page = 1;
-			if (order == "random" && page <= 1) m_RandomSeed = m_Random.Next();
-			Random shuffle = new Random(m_RandomSeed);
-			if (order == "random") maps = maps.OrderBy(m => shuffle.Next());
+			if (order == "random")
+			{
+				if (page <= 1) m_RandomSeed = m_Random.Next();
+				Random shuffle = new Random(m_RandomSeed);
+				maps = maps.OrderBy(m => shuffle.Next());
+			}
 			else if (order == "rating") maps = maps.OrderByDescending(m => m.recommend_count).ThenByDescending(m => m.id);
 			else maps = maps.OrderByDescending(m => m.id);
 			return maps.Skip((page - 1) * PageSize).Take(PageSize).ToList();
