@@ -52,7 +52,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 		void poll(Participant self)
 		{
 			// the back key leaves the waiting room: the relay forgets this game and the room setup fails
-			if (m_waitingRoom && Input.GetKeyDown(KeyCode.Escape))
+			if (m_waitingRoom && m_self == self && Input.GetKeyDown(KeyCode.Escape))
 			{
 				RealTimeMultiplayerListener listener = m_listener;
 				relay("leave", "id", self.ParticipantId);
