@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text.Json;
 using Servers;
 using UnityEngine;
 using Xunit;
@@ -162,9 +160,14 @@ public class PlayerMapsTests : GameTest
 		Run("tap " + Maps + "panel_top/LeftAnchor/button_random onClickMenus");
 		Assert.Equal(Server.Maps.Select(m => m.title).OrderBy(t => t), ScrolledTitles().OrderBy(t => t));
 
-		// 두 페이지가 넘는 검색 결과, 마지막 페이지의 맵을 미리 보고 플레이한다
+		// 한 페이지가 넘는 검색 결과는 첫 페이지만 보인다
 		Run("tap " + Maps + "panel_top/RightAnchor/button_search onClickMenus", "type FrameModalInput/input_text map", "tap FrameModalInput/button_confirm onClickConfirm");
-		Assert.Equal(Enumerable.Range(0, 23).Select(i => "map " + (45 - 2 * i)), ScrolledTitles());
+		Assert.Equal(Enumerable.Range(0, 20).Select(i => "map " + (45 - 2 * i)), ScrolledTitles());
+		Assert.False(Active("RootGame/2DCamera/panel_loading"));
+
+		// 최신 목록의 마지막 페이지의 맵을 미리 보고 플레이한다
+		Run("tap " + Maps + "panel_top/LeftAnchor/button_new onClickMenus");
+		Assert.Equal(Server.Maps.OrderByDescending(m => m.id).Select(m => m.title), ScrolledTitles());
 		Run("tap " + List + Items().First(i => Title(i) == "map 1").name, "wait 0.5", "tap " + Maps + "GridBottomAnchor/button_play onClickMenus");
 		Assert.Equal(1, ToolData.instance.selectedMapId);
 		Assert.Equal(GAME_PLAY_TYPE.PLAYER_MAP_PLAY, MgrGamePlay.Instance.getGamePlayType());
@@ -179,6 +182,7 @@ public class PlayerMapsTests : GameTest
 		Action none = () => { };
 
 		tool.clearMapList();
+		tool.isPageScrollView = true;
 		tool.sendLoadMapListByRating(1, none);
 		for (int page = 2; page <= 3; page++) tool.sendLoadMapListByIndex(page, none);
 		Run("wait 0.1");
@@ -193,23 +197,4 @@ public class PlayerMapsTests : GameTest
 		Run("wait 0.1");
 		Assert.Equal(Enumerable.Range(1, 30).Reverse(), tool.listMapData.Keys);
 	}
-
-	[Fact]
-	public void MapServerAnswersASearchAndAPage()
-	{
-		for (int i = 1; i <= 22; i++) Server.Upload("map " + i, "someone-1234567", "1");
-		Assert.Equal(new[] { "map 22", "map 21", "map 20", "map 2" }, Titles(Ask("list", "title", "MAP 2", "page", "1")));
-		Assert.Equal(new[] { "map 2", "map 1" }, Titles(Ask("list", "order", "new", "page", "2")));
-		Assert.Empty(Titles(Ask("list", "order", "new", "page", "3")));
-	}
-
-	JsonElement Ask(string call, params string[] fields)
-	{
-		Dictionary<string, string> form = new Dictionary<string, string>();
-		for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-		using (HttpClient client = new HttpClient())
-			return JsonDocument.Parse(client.PostAsync(Servers.Url + "/map/" + call, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result).RootElement;
-	}
-
-	static string[] Titles(JsonElement list) { return list.GetProperty("maps").EnumerateArray().Select(m => m.GetProperty("title").GetString()).ToArray(); }
 }

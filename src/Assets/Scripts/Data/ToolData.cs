@@ -36,7 +36,6 @@ public class ToolData
 	public Dictionary<int, ResponseStageData> listMapData = new Dictionary<int, ResponseStageData>();
 	public int nextLoadMapPageIndex = 1;
 	public bool isMyMap;
-	// 목록 화면이 정하는 값: 페이지는 검색을 포함한 모든 목록이 이어서 받는다
 	public bool isPageScrollView = true;
 	public bool isScrollviewInit;
 
@@ -113,13 +112,22 @@ public class ToolData
 		send("upload", form, (response) => success());
 	}
 
-	// 첫 페이지는 최신 맵, 다음 페이지는 지금 목록(검색 포함)을 이어서
+	// 첫 페이지는 최신 맵, 다음 페이지는 지금 목록을 이어서 (페이지로 넘기지 않는 목록은 더 받지 않는다)
 	public void sendLoadMapListByIndex( int page, Action callback )
 	{
 		if( page <= 1 )
+		{
+			isPageScrollView = true;
 			sendLoadMapListByNew( page, callback );
-		else
+		}
+		else if( isPageScrollView )
+		{
 			sendLoadMapList( m_listOrder, m_listTitle, page, callback );
+		}
+		else
+		{
+			callback();
+		}
 	}
 
 	public void sendLoadMapListByNew( int page, Action callback )
