@@ -181,8 +181,8 @@ public class PlayerMapsTests : GameTest
 		ToolData tool = ToolData.instance;
 		Action none = () => { };
 
-		tool.clearMapList();
 		tool.isPageScrollView = true;
+		tool.clearMapList();
 		tool.sendLoadMapListByRating(1, none);
 		for (int page = 2; page <= 3; page++) tool.sendLoadMapListByIndex(page, none);
 		Run("wait 0.1");
