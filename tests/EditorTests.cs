@@ -262,12 +262,16 @@ public class EditorTests : GameTest
 		string[] rows = Enumerable.Repeat(string.Join(",", Enumerable.Repeat("0", 26)), 15).ToArray();
 		rows[12] = "0,0,1,0,0,0,0,2" + rows[12].Substring(15);
 		rows[13] = string.Join(",", Enumerable.Repeat("3", 26));
-		File.WriteAllText(Path.Combine(DataDir, "stageData/my_stage.csv"), string.Join("\r\n", rows));
+		rows[0] = "3" + rows[0].Substring(1);
+		File.WriteAllText(Path.Combine(DataDir, "stageData/my_stage.csv"), string.Join("\r\n", rows) + "\r\n");
 
 		ToQuietLobby();
 		Assert.Single(devpotLib.MgrTable.GetList<StageTableData>());
 		Run("tap FrameMainLobby/scrollView_stage/grid/StageGroupListItem(Clone)[0]/StageListItem(Clone)[0]", "wait 1");
 		Assert.Equal(2, MgrGamePlay.Instance.currentGridMapData.beginX);
+		Assert.Equal(15, MgrGamePlay.Instance.currentGridMapData.cellCountY);
+		Assert.False(MgrGamePlay.Instance.currentGridMapData.isParseError);
+		Assert.Equal(3, MgrGamePlay.Instance.getObject(0, 0).type);
 		Assert.True(Active("RootGame/GamePlayGridMap/gridMap/[7_12]_2"));
 		Assert.True(Active("RootGame/GamePlayGridMap/gridMap/[25_13]_3"));
 	}

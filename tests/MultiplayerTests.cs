@@ -174,6 +174,10 @@ public class MultiplayerTests : GameTest
 		Assert.True(peer.Received.Where(d => d[0] == (byte)MessageType.Position).Select(d => BitConverter.ToSingle(d, 1)).Distinct().Count() > 10);
 		Assert.Equal(MgrGamePlay.Instance.gamePlayTime, BitConverter.ToSingle(peer.Last(MessageType.End), 1));
 		Assert.Equal("left", peer.Events.Last());
+		// the match has ended: going to the background counts no loss
+		Run("pause", "resume", "wait 1");
+		Assert.Equal(0, UserData.instance.getLoseCount());
+		Assert.False(Shown<FrameModalAlert>());
 
 		Run("tap FrameModalGameMultiResult/button_retry onClickButton", "wait 0.5");
 		Assert.True(Active("FrameMainLobby"));

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -148,5 +150,29 @@ public class PlayTests : GameTest
 		Run("tap FrameModalShop onClickClose", "tap " + Items + "panel_stageskip/button_skip onClickItem", "tap FrameModalAlert/contents/button_o OnOK");
 		Assert.Equal(1500 - SHOP_PRODUCT.PRODUCT_PRICE_ITEM[0] - 1000, UserData.instance.getCoin());
 		Assert.Equal(8, UserData.instance.getCurrentStageIndex());
+	}
+
+	[Fact]
+	public void ALaunchedBallHittingABlueLineTurnsBackSlowly()
+	{
+		// a developer's stage: the launcher at (4, 13) shoots the ball right into the blue line rising from (8, 14) to the block at (8, 10)
+		Set("GAME_PLATFORM", "WindowsPlayer");
+		Directory.CreateDirectory(Path.Combine(DataDir, "stageData"));
+		File.WriteAllText(Path.Combine(DataDir, "stageData/StageTableData.txt"), "[{\"uid\":0,\"fileName\":\"line\",\"type\":2,\"tutorial\":0}]");
+		string[][] cells = Enumerable.Range(0, 15).Select(y => Enumerable.Repeat("0", 26).ToArray()).ToArray();
+		for (int x = 0; x < 5; x++) cells[13][x] = cells[14][x] = "3";
+		cells[12][2] = "1";
+		cells[13][4] = "9";
+		cells[14][8] = "27";
+		cells[10][8] = "3";
+		cells[12][20] = "2";
+		File.WriteAllText(Path.Combine(DataDir, "stageData/line.csv"), string.Join("\r\n", cells.Select(r => string.Join(",", r))));
+
+		StartToLobby();
+		CloseStartModals();
+		Run("tap " + Tile(0), "wait 1", "keydown RightArrow");
+		Assert.True(Until(() => Play.getBallState() == GAME_PLAY_BALL_STATE.HorizontalLaunchFlighting, 5));
+		Assert.True(Until(() => Play.getBallState() != GAME_PLAY_BALL_STATE.HorizontalLaunchFlighting, 5));
+		Assert.Equal(-0.3f, BounceBallNew.currentVeclocity.x);
 	}
 }

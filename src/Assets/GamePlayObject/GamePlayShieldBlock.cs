@@ -5,6 +5,7 @@ public class GamePlayShieldBlock : GamePlayBlock {
 
     public float lastHitMineShieldTime = 0;
     public bool hasShield = false;
+    Coroutine delayShield;
 
     public GamePlayShieldBlock() { }
 
@@ -24,7 +25,9 @@ public class GamePlayShieldBlock : GamePlayBlock {
     public void setActiveSheild(bool flag, float delay = 0)
     {
         transform.FindChild("sprite_shield").gameObject.SetActive(flag);
-        StartCoroutine(delayActiveShield(flag, delay));
+        if (delayShield != null)
+            StopCoroutine(delayShield);
+        delayShield = StartCoroutine(delayActiveShield(flag, delay));
     }
 
     IEnumerator delayActiveShield(bool flag, float delay)

@@ -146,7 +146,7 @@ public class BounceBallNew : MonoBehaviour
 					return;
 				}
 				
-				if( ( MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.SELECTED_ITEM && MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.ATTACHED_ITEM ) )
+				if( ( MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.SELECTED_ITEM || MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.ATTACHED_ITEM ) )
 					return;
 
 				if (moveUp || moveLeft)

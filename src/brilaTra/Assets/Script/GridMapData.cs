@@ -18,7 +18,7 @@ public class GridMapData
 	{
 		text = _text;
 		try {
-			string[] rowList = _text.Replace("\r\n", "\n").Split("\n".ToCharArray());
+			string[] rowList = _text.Replace("\r\n", "\n").TrimEnd('\n').Split("\n".ToCharArray());
 
 			cellCountX = rowList[0].Split(",".ToCharArray()).Length;
 			cellCountY = rowList.Length;

@@ -108,7 +108,7 @@ public class GamePlayObject_12 : GamePlayBlock
                 }
             } else {
                 if (ballX + MgrGamePlay.Instance.ballSize / 2f >= transform.localPosition.x - MgrGamePlay.Instance.screenCellSize / 2f && ballX - MgrGamePlay.Instance.ballSize / 2f <= transform.localPosition.x + MgrGamePlay.Instance.screenCellSize / 2f && 
-                    ballY - MgrGamePlay.Instance.ballSize / 2f >= transform.localPosition.y - MgrGamePlay.Instance.screenCellSize && ballY - MgrGamePlay.Instance.ballSize / 2f <= transform.localPosition.y) {
+                    ballY - MgrGamePlay.Instance.ballSize / 2f >= transform.localPosition.y - MgrGamePlay.Instance.screenCellSize && ballY + MgrGamePlay.Instance.ballSize / 2f <= transform.localPosition.y) {
                     GamePlayObject obj = MgrGamePlay.Instance.getObject (x, y + 1);
                     if (obj != null && !obj.canPass () && !obj.isMover) {
                         if (Vector2.Distance (obj.transform.localPosition, transform.localPosition) <= MgrGamePlay.Instance.screenCellSize * 1.5f) {

@@ -219,6 +219,7 @@ public class FrameMainGamePlay : FrameBase
         RootData.instance.m_gridMapView.FindChild("gridMap").gameObject.SetActive(false);
 
         MgrAdmob.instance.hideBannerTop();
+        MgrGPG.instance.gameService.CallBackDisconnectedPeer -= OnPeerDisconnected;
 
         base.OnLeave();
     }
@@ -906,7 +907,6 @@ public class FrameMainGamePlay : FrameBase
                     if (MgrGamePlay.Instance.onSavePoint.x >= 0 || MgrGamePlay.Instance.onSavePoint.y >= 0)
                     {
                         m_Root.ShowAlert(StringTable.GAME_CONTINUE_MESSAGE, AlertButtonType.OK_CANCEL_COIN, onConfirm, onCancel, GameDefine.GAME_SAVE_PLAY_COST);
-                        m_Root.ShowAlert(StringTable.GAME_CONTINUE_MESSAGE, AlertButtonType.OK_CANCEL_COIN, onConfirm, onCancel, GameDefine.GAME_SAVE_PLAY_COST);
                     }
                     else
                     {
@@ -1313,6 +1313,9 @@ public class FrameMainGamePlay : FrameBase
             return;
 
         if (MgrGamePlay.Instance.getGamePlayType() != GAME_PLAY_TYPE.MULTI_PLAY)
+            return;
+
+        if (MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.MULTI_WIN || MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.MULTI_LOSE || MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.MULTI_DRAW)
             return;
 
         System.Action onConfirm = () =>

@@ -132,6 +132,7 @@ public class FrameModalGameClear : FrameBase
 	{
 		if(ignoreButton)
 		{
+			yield break;
 		}
 		else if(obj.name.Equals("button_menu"))
 		{

@@ -60,7 +60,6 @@ public class GamePlayLineObject : MonoBehaviour
                 {
                     if (collision.transform.position.x <= transform.position.x)
                     {
-                        MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.None);
                         MgrGamePlay.Instance.setBallTouchState(GAME_PLAY_BALL_TOUCH_STATE.None);
                         if (MgrGamePlay.Instance.getBallState() == GAME_PLAY_BALL_STATE.HorizontalLaunchFlighting
                             || MgrGamePlay.Instance.getBallState() == GAME_PLAY_BALL_STATE.PickLaunchFlighting
@@ -73,11 +72,11 @@ public class GamePlayLineObject : MonoBehaviour
                         {
                             BounceBallNew.currentVeclocity.x = -0.6f;
                         }
+                        MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.None);
                         collision.transform.localPosition = new Vector3(transform.parent.localPosition.x - 4f - MgrGamePlay.Instance.ballSize / 2, collision.transform.localPosition.y, 0);
                     }
                     else
                     {
-                        MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.None);
                         MgrGamePlay.Instance.setBallTouchState(GAME_PLAY_BALL_TOUCH_STATE.None);
                         if (MgrGamePlay.Instance.getBallState() == GAME_PLAY_BALL_STATE.HorizontalLaunchFlighting
                             || MgrGamePlay.Instance.getBallState() == GAME_PLAY_BALL_STATE.PickLaunchFlighting
@@ -90,6 +89,7 @@ public class GamePlayLineObject : MonoBehaviour
                         {
                             BounceBallNew.currentVeclocity.x = 0.6f;
                         }
+                        MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.None);
                         collision.transform.localPosition = new Vector3(transform.parent.localPosition.x + 4f + MgrGamePlay.Instance.ballSize / 2, collision.transform.localPosition.y, 0);
 
                     }

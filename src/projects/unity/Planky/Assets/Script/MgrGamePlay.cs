@@ -546,7 +546,8 @@ public class MgrGamePlay : MonoBehaviour
 		
 		// Array 에서 빼고
 		int delete_key = _obj.startX + _obj.startY * Instance.currentGridMapData.cellCountX;
-		objectActivities.Remove( delete_key );
+		if( objectActivities.ContainsKey( delete_key ) && objectActivities[ delete_key ] == _obj )
+			objectActivities.Remove( delete_key );
 		
 		// 붙이기
 		objectPool[ _obj.getGamePlayObjectType() ].Add( _obj );
@@ -894,6 +895,8 @@ public class MgrGamePlay : MonoBehaviour
 						string[] values = temp.Split("\t".ToCharArray());
 						string[] title_value = values[0].Split("=".ToCharArray());
 
+						if( title_value.Length < 2 )
+							continue;
 						string title = title_value[0];
 						string value = title_value[1];
 
@@ -1023,10 +1026,14 @@ public class MgrGamePlay : MonoBehaviour
 						string[] values = temp.Split("\t".ToCharArray());
 						string[] title_value = values[0].Split("=".ToCharArray());
 						
+						if( title_value.Length < 2 )
+							continue;
 						string title = title_value[0];
 						string value = title_value[1];
 						
 						FieldInfo fieldInfo = GetType().GetField( title );
+						if( fieldInfo == null )
+							continue;
 						string typeName = fieldInfo.FieldType.Name;
 							
 						if( typeName == "String" )
