@@ -68,7 +68,7 @@ public class GameHost
 			case "keyup": Input.ReleaseKey(Key(words[1])); Engine.Step(); break;
 			case "touch": Input.Touch(TouchPoint(words)); Engine.Step(); break;
 			case "release": Input.Release(); Engine.Step(); break;
-			case "drag": Drag(words[1], float.Parse(words[2]), float.Parse(words[3])); break;
+			case "drag": Drag(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
 			case "pause": Engine.Pause(true); Engine.Step(); break;
 			case "resume": Engine.Pause(false); Engine.Step(); break;
@@ -80,7 +80,7 @@ public class GameHost
 	// a side of the screen, or a screen point in pixels from the bottom left
 	static Vector3 TouchPoint(string[] words)
 	{
-		if (words.Length > 2) return new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
+		if (words.Length > 2) return new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0);
 		return new Vector3(Screen.width * (words[1] == "left" ? 0.25f : 0.75f), Screen.height * 0.5f, 0);
 	}
 

@@ -142,12 +142,20 @@ public class EditorTests : GameTest
 		Run("tap " + Tool + "button_save onClickSave");
 		string file = Path.Combine(DataDir, "stageData", "new_map_data.csv");
 		Assert.Equal(map, File.ReadAllText(file));
-		Run("tap FrameModalAlert/contents/button_ok OnOK", "tap " + Tool + "button_reset onClickReset");
-		Assert.Empty(ToolData.instance.objectGrid);
-
+		// the loaded map takes the place of what is painted: a block where the start was
+		Run("tap FrameModalAlert/contents/button_ok OnOK");
+		Choose(DeveloperPalette, 0);
+		Paint(1, 12);
+		Choose(DeveloperPalette, 3);
+		Paint(1, 12);
 		Run("tap " + Tool + "button_load onClickLoad");
 		Assert.Equal(map, Map());
-		Assert.Equal(2, Engine.Records.Count(r => r.StartsWith("[file]") && r.EndsWith("new_map_data.csv")));
+
+		Run("tap " + Tool + "button_reset onClickReset");
+		Assert.Empty(ToolData.instance.objectGrid);
+		Run("tap " + Tool + "button_load onClickLoad");
+		Assert.Equal(map, Map());
+		Assert.Equal(3, Engine.Records.Count(r => r.StartsWith("[file]") && r.EndsWith("new_map_data.csv")));
 
 		Run("tap " + Tool + "RightAnchor/button_exit onClickExit", "tap FrameModalAlert/contents/button_o OnOK");
 		Assert.True(Active("FrameMainLobby"));
@@ -252,6 +260,16 @@ public class EditorTests : GameTest
 			GameDebug.DEFAULT_LANGUAGE = "en";
 			GameDebug.DEFAULT_LOCALE = "US";
 		}
+	}
+
+	[Fact]
+	public void WindowsPlayerWithoutStageDataPlaysTheBuiltInStages()
+	{
+		Set("GAME_PLATFORM", "WindowsPlayer");
+		ToQuietLobby();
+		Assert.Empty(Engine.Errors);
+		Assert.Equal(20, devpotLib.MgrTable.GetList<StageTableData>().Count);
+		Assert.True(Active(Tile(19)));
 	}
 
 	[Fact]

@@ -24,12 +24,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			createRoom(listener);
 		}
 
-		public void CreateWithInvitationScreen(uint minOpponents, uint maxOpponents, uint variant, RealTimeMultiplayerListener listener)
-		{
-			Engine.Record("social", "show invitation");
-			createRoom(listener);
-		}
-
 		// one setup progress on the next frame, then the room connects when the relay has paired this game with another
 		void createRoom(RealTimeMultiplayerListener listener)
 		{

@@ -55,7 +55,8 @@ namespace UnityEngine
 				case "packageManager.getPackageInfo": return Obj("packageInfo");
 				case "packageInfo.versionCode": return 1;
 				case "packageManager.getLaunchIntentForPackage": return IsInstalled(arg) ? Obj("intent") : null;
-				case "android.telephony.TelephonyManager.getNetworkCountryIso": return Engine.Setting("GAME_COUNTRY", "us");
+				case "activity.getSystemService": return arg == "phone" ? Obj("telephony") : null;
+				case "telephony.getNetworkCountryIso": return Engine.Setting("GAME_COUNTRY", "us");
 				case "java.util.Locale.getDefault": return Obj("locale");
 				case "locale.toString": return Engine.Setting("GAME_LANGUAGE", "en") + "_" + Engine.Setting("GAME_LOCALE", "US");
 				case "activity.hasIntentForPackage": return IsInstalled(arg) ? "true" : "false";

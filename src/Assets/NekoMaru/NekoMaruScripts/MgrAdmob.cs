@@ -223,7 +223,7 @@ public class MgrAdmob : MonoBehaviour
 		int addNum = Random.Range(1, 100);
 		Debug.Log(">>>> End Multi Play Show Interstitial Range : " + addNum);
 
-		if( addNum <= 30 )
+		if( addNum <= 30 && interstitialView.IsLoaded() )
 		{
 			interstitialView.Show();
 			m_isInterstitialActive = true;

@@ -299,10 +299,10 @@ public class RootBase : MonoBehaviour
 	{
 		if ( m_MultiPlayCancelButton != null )
 		{
-			if(m_MultiPlayCancelButton.activeInHierarchy == false)
+			if(m_MultiPlayCancelButton.activeInHierarchy == flag)
 				return;
 			
-			m_MultiPlayCancelButton.SetActive(false);
+			m_MultiPlayCancelButton.SetActive(flag);
 		}
 	}
 

@@ -148,7 +148,7 @@ public class RootData : MonoBehaviour
 	}
 
 	public double getCurrentTime() {
-		return serverTime.Ticks + Time.time - time;
+		return serverTime.Ticks + (Time.time - time) * System.TimeSpan.TicksPerSecond;
 	}
 
 	public double getCurrentDayOfTime() {

@@ -53,7 +53,7 @@ public class AndroidGameService : BaseGameService, RealTimeMultiplayerListener {
 				if (success) {
 					MgrGamePlay.Instance.sendTime = Time.time;
 					mRoomState = RoomState.Connecting;
-					PlayGamesPlatform.Instance.RealTime.CreateWithInvitationScreen(QuickGameOpponents, QuickGameOpponents, GameVariant, this);
+					PlayGamesPlatform.Instance.RealTime.CreateQuickGame(QuickGameOpponents, QuickGameOpponents, GameVariant, this);
 					RootData.instance.m_root.ShowLoading(true);
 				}
 			};

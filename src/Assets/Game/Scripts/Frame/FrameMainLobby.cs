@@ -41,12 +41,14 @@ public class FrameMainLobby : FrameBase
 		if( Application.platform == RuntimePlatform.WindowsPlayer )
 		{
 			string jsonFile = Application.dataPath + "/../stageData/StageTableData.txt";
-			String[] allFiles = Directory.GetFiles(Application.dataPath + "/../stageData/");
+			String[] allFiles = Directory.Exists(Application.dataPath + "/../stageData/") ? Directory.GetFiles(Application.dataPath + "/../stageData/") : new String[0];
 			if (File.Exists(jsonFile)){
 				// 파일 읽기.
 				string jsonData = System.IO.File.ReadAllText( jsonFile );
 				devpotLib.MgrTable.AddTable<StageTableData>(jsonData);
 			}
+			else
+				devpotLib.MgrTable.AddAssetTable<StageTableData>("Tables/StageTabledata");
 			devpotLib.MgrTable.AddAssetTable<MultiStageTableData>("Tables/MultiStageTabledata");
 		}
 		else

@@ -447,6 +447,7 @@ public class FrameMainGameTool : FrameBase
                 if (!string.IsNullOrEmpty(filePath[0]) && File.Exists(filePath[0]))
                 {
                     GridMapData data = new GridMapData(File.ReadAllText(filePath[0]));
+                    this.clearObjectGrid();
                     this.setGridTextData(data);
                 }
             } 

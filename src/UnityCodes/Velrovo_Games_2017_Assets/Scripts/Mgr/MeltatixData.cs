@@ -350,11 +350,12 @@ public class MeltatixData : MonoBehaviour
         } else {
 
             // 캐싱
-            m_dicTextureCache[fileName] = www.texture;
+            Texture2D texture = www.texture;
+            m_dicTextureCache[fileName] = texture;
 
-            if (www.texture != null)
+            if (texture != null)
             { 
-				File.WriteAllBytes(UtilCommon.GetCacheFilePath() + fileName, www.texture.EncodeToPNG());
+				File.WriteAllBytes(UtilCommon.GetCacheFilePath() + fileName, texture.EncodeToPNG());
             }
 		}
     }

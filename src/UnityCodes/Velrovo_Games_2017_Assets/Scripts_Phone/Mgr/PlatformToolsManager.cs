@@ -30,15 +30,19 @@ public class PlatformToolsManager : MonoBehaviour {
 
 	public void Initialize()
 	{
+#if UNITY_ANDROID
 		clientVersion = GetAppBundleVersion();
 		clientVersionCode = GetAppBuildCode();
+#endif
 		isiPhoneXDevice = false;
 		
 	}
 	
 	public void GetGDPRCountryCode()
 	{
+#if UNITY_ANDROID
 		gdprCountryCode = GetGDPRCoumtryCode();
+#endif
 	}
 
 #if UNITY_ANDROID
@@ -163,7 +167,7 @@ public class PlatformToolsManager : MonoBehaviour {
 	{			
 		string isoCode = "none";
 		
-		AndroidJavaObject jTelephonyManager = new AndroidJavaObject( "android.telephony.TelephonyManager" );
+		AndroidJavaObject jTelephonyManager = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" ).GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>( "getSystemService", "phone" );
 		isoCode = jTelephonyManager.Call<string>("getNetworkCountryIso");
 		
 		return isoCode;
