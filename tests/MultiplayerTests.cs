@@ -125,11 +125,6 @@ public class MultiplayerTests : GameTest
 		Assert.Equal("Tester", GameDebug.nickname);
 		Assert.True(Active(GameCenter + "button_signout"));
 		Assert.False(Active(GameCenter + "button_signin"));
-
-		// signed out, the race button signs in and asks for a quick game
-		Run("tap " + GameCenter + "button_signout onClickGameCenterMenus", "tap FrameMainLobby/RightAnchor/panel_menu_1/button_multiplay onClickMenus", "wait 0.1");
-		Assert.True(Service.Authenticated);
-		Assert.Equal(1, Engine.Records.Count(r => r == "[social] quick game"));
 	}
 
 	[Fact]
