@@ -52,14 +52,6 @@ public class EditorTests : GameTest
 		Run("touch right", "wait 2", "release");
 	}
 
-	// the developer tool of the Windows platform, in English
-	void UseWindows(string platform)
-	{
-		Set("GAME_PLATFORM", platform);
-		Directory.CreateDirectory(Path.Combine(DataDir, "stageData"));
-		File.WriteAllText(Path.Combine(DataDir, "stageData/localization.txt"), "language=en\nlocale=US");
-	}
-
 	[Fact]
 	public void PlayerPaintsErasesAndTestPlaysTheMapBackToTheEditor()
 	{

@@ -33,6 +33,14 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable(name, value);
 	}
 
+	// the developer tool of the Windows platform, in English
+	protected void UseWindows(string platform)
+	{
+		Set("GAME_PLATFORM", platform);
+		Directory.CreateDirectory(Path.Combine(DataDir, "stageData"));
+		File.WriteAllText(Path.Combine(DataDir, "stageData/localization.txt"), "language=en\nlocale=US");
+	}
+
 	// start the game and wait until the lobby is up
 	protected void StartToLobby()
 	{

@@ -156,8 +156,7 @@ public class PlayTests : GameTest
 	public void ALaunchedBallHittingABlueLineTurnsBackSlowly()
 	{
 		// a developer's stage: the launcher at (4, 13) shoots the ball right into the blue line rising from (8, 14) to the block at (8, 10)
-		Set("GAME_PLATFORM", "WindowsPlayer");
-		Directory.CreateDirectory(Path.Combine(DataDir, "stageData"));
+		UseWindows("WindowsPlayer");
 		File.WriteAllText(Path.Combine(DataDir, "stageData/StageTableData.txt"), "[{\"uid\":0,\"fileName\":\"line\",\"type\":2,\"tutorial\":0}]");
 		string[][] cells = Enumerable.Range(0, 15).Select(y => Enumerable.Repeat("0", 26).ToArray()).ToArray();
 		for (int x = 0; x < 5; x++) cells[13][x] = cells[14][x] = "3";
