@@ -66,7 +66,7 @@ public class GamePlayObject_10 : GamePlayShieldBlock
 				}
 			}
 		}
-		MgrGamePlay.Instance.playAttachParticle("effect_block_destruction", this.transform.parent, this.transform.localPosition, default(Vector3), new Color(0.62f, 0.9f, 1f, 0.5f));
+		MgrGamePlay.Instance.playAttachParticle("effect_block_destruction", this.transform.parent, this.transform.localPosition, Vector3.zero, new Color(0.62f, 0.9f, 1f, 0.5f));
 		MgrGamePlay.Instance.objectActiveItem.Remove(this.x + this.y * MgrGamePlay.Instance.currentGridMapData.cellCountX);
 		setActiveSheild(false, 0.1f);
 	}

@@ -6,8 +6,8 @@ public class GamePlayObject_51 : GamePlayBlock {
 
     private static float[] TIME_ARRAY = {2.5f, 3.0f};
 
-    private bool flag = false;
-    private UISprite sprite2;
+    private bool isFlicking = false;
+    private UISprite flickSprite;
     private float lastCheckTime;
     private Coroutine updateFlickStateCoru;
 
@@ -19,7 +19,7 @@ public class GamePlayObject_51 : GamePlayBlock {
     protected override void onAwake()
     {
         base.onAwake();
-        sprite2 = transform.FindChild("sprite").GetComponent<UISprite>();
+        flickSprite = transform.FindChild("sprite").GetComponent<UISprite>();
 
         boxCollider = GetComponent<BoxCollider2D>();
     }
@@ -40,8 +40,8 @@ public class GamePlayObject_51 : GamePlayBlock {
 
         base.onStart();
         passActiveState = 0;
-        flag = false;
-        sprite2.alpha = 0;
+        isFlicking = false;
+        flickSprite.alpha = 0;
         lastCheckTime = Time.time + (subType * 0.5f);
         sprite.spriteName = "gameplay_object_" + type + "_0";
         sprite.MakePixelPerfect();
@@ -51,7 +51,7 @@ public class GamePlayObject_51 : GamePlayBlock {
     protected override void onUpdate()
     {
         base.onUpdate();
-        if (flag == false && Time.time > TIME_ARRAY[passActiveState] + lastCheckTime)
+        if (isFlicking == false && Time.time > TIME_ARRAY[passActiveState] + lastCheckTime)
         {
             lastCheckTime = Time.time;
             updateFlickStateCoru = StartCoroutine("updateFlickState");
@@ -68,18 +68,18 @@ public class GamePlayObject_51 : GamePlayBlock {
 
     IEnumerator updateFlickState()
     {
-        flag = true;
+        isFlicking = true;
 
         if (passActiveState == 0)
         {
-            sprite2.alpha = 0;
+            flickSprite.alpha = 0;
             for (float time = 0; time < 1.0f; )
             {
-                sprite2.alpha = time;
+                flickSprite.alpha = time;
                 time += Time.deltaTime * 5;
                 yield return new WaitForEndOfFrame();
             }
-            sprite2.alpha = 1;
+            flickSprite.alpha = 1;
             passActiveState = 1;
             // 공이 그 자리에 있을경우
             if (transform.localPosition.x-24f <=  MgrGamePlay.Instance.ballObject.transform.localPosition.x
@@ -92,19 +92,19 @@ public class GamePlayObject_51 : GamePlayBlock {
         }
         else
         {
-            sprite2.alpha = 1;
+            flickSprite.alpha = 1;
             for (float time = 1; time > 0; )
             {
-                sprite2.alpha = time;
+                flickSprite.alpha = time;
                 time -= Time.deltaTime * 5;
                 yield return new WaitForEndOfFrame();
             }
-            sprite2.alpha = 0;
+            flickSprite.alpha = 0;
             passActiveState = 0;
         }
 
         lastCheckTime = Time.time;
-        flag = false;
+        isFlicking = false;
 
     }
   

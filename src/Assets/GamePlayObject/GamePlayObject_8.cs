@@ -31,7 +31,7 @@ public class GamePlayObject_8 : GamePlayBlock {
         }
         else if (beforeObject != null && beforeObject.canPass() == false)
         {           
-            if (beforeObject.isEnemy || beforeObject.type == 10)
+            if (beforeObject.isEnemy || beforeObject.type == (int)GAME_PLAY_OBJECT_TYPE.AttackEnemyOrngeBlock)
             {
                 MgrSound.instance.PlayFX("sn8");
                 MgrGamePlay.Instance.setGamePlayState(GAME_PLAY_STATE.DEAD);

@@ -31,7 +31,7 @@ public class GamePlayObject_9 : GamePlayBlock {
         }
         else if (nextObject != null && nextObject.canPass() == false)
         {           
-            if (nextObject.isEnemy || nextObject.type == 10)
+            if (nextObject.isEnemy || nextObject.type == (int)GAME_PLAY_OBJECT_TYPE.AttackEnemyOrngeBlock)
             {
                 MgrSound.instance.PlayFX("sn8");
                 MgrGamePlay.Instance.setGamePlayState(GAME_PLAY_STATE.DEAD);

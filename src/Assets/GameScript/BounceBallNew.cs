@@ -98,34 +98,34 @@ public class BounceBallNew : MonoBehaviour
 		GAME_PLAY_BALL_STATE tmpBallState = MgrGamePlay.Instance.getBallState();
 		GAME_PLAY_BALL_ACTION_STATE tmpBallActionState = MgrGamePlay.Instance.getBallActionState();
 		
-		bool moveUp = false;
-		bool moveDown = false;
+		bool leftPressed = false;
+		bool rightPressed = false;
 		
-		bool moveLeft = false;
-		bool moveRight = false;
+		bool leftReleased = false;
+		bool rightReleased = false;
 		
 		if (MgrGamePlay.Instance.canTouchArea() && (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer))
 		{
-			moveUp = (Input.GetMouseButtonDown(0) && (Screen.width / 2 > Input.mousePosition.x));
-			moveDown = (Input.GetMouseButtonDown(0) && (Screen.width / 2 < Input.mousePosition.x));
+			leftPressed = (Input.GetMouseButtonDown(0) && (Screen.width / 2 > Input.mousePosition.x));
+			rightPressed = (Input.GetMouseButtonDown(0) && (Screen.width / 2 < Input.mousePosition.x));
 			
-			moveLeft = (Input.GetMouseButtonUp(0) && (Screen.width / 2 > Input.mousePosition.x));
-			moveRight = (Input.GetMouseButtonUp(0) && (Screen.width / 2 < Input.mousePosition.x));
+			leftReleased = (Input.GetMouseButtonUp(0) && (Screen.width / 2 > Input.mousePosition.x));
+			rightReleased = (Input.GetMouseButtonUp(0) && (Screen.width / 2 < Input.mousePosition.x));
 		}
 		else
 		{
-			moveUp = Input.GetKeyDown(KeyCode.LeftArrow);
-			moveDown = Input.GetKeyDown(KeyCode.RightArrow);
+			leftPressed = Input.GetKeyDown(KeyCode.LeftArrow);
+			rightPressed = Input.GetKeyDown(KeyCode.RightArrow);
 			
-			moveLeft = Input.GetKeyUp(KeyCode.LeftArrow);
-			moveRight = Input.GetKeyUp(KeyCode.RightArrow);
+			leftReleased = Input.GetKeyUp(KeyCode.LeftArrow);
+			rightReleased = Input.GetKeyUp(KeyCode.RightArrow);
 		}
 		
 		if (tmpBallTouchState == GAME_PLAY_BALL_TOUCH_STATE.Once) 
 		{
 			if (tmpBallState == GAME_PLAY_BALL_STATE.Sticky)
 			{
-				if (moveUp || moveDown)
+				if (leftPressed || rightPressed)
 				{
 					currentVeclocity = new Vector2(0.7f * MgrGamePlay.Instance.stickyDirection
 						                               , MgrGamePlay.Instance.stickyBlockJumpSpeed);
@@ -149,7 +149,7 @@ public class BounceBallNew : MonoBehaviour
 				if( ( MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.SELECTED_ITEM || MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.ATTACHED_ITEM ) )
 					return;
 
-				if (moveUp || moveLeft)
+				if (leftPressed || leftReleased)
 				{
 					currentVeclocity.x *= 0.52f;
 					
@@ -160,7 +160,7 @@ public class BounceBallNew : MonoBehaviour
 					tmpBallTouchState = GAME_PLAY_BALL_TOUCH_STATE.None;
 				}
 				
-				if (moveDown || moveRight)
+				if (rightPressed || rightReleased)
 				{
 					currentVeclocity.x *= 0.52f;
 					
@@ -182,13 +182,13 @@ public class BounceBallNew : MonoBehaviour
 
 		if (tmpBallActionState != GAME_PLAY_BALL_ACTION_STATE.None  ) {
 
-			if( moveDown ) {
+			if( rightPressed ) {
 				if( Time.time < doubleRightTapTime + MgrGamePlay.Instance.doubleTapTime ) {
 					dir = 1.0f;
 				}
 				
 				doubleRightTapTime = Time.time;
-			} else if( moveUp ) {
+			} else if( leftPressed ) {
 				if( Time.time < doubleLeftTapTime + MgrGamePlay.Instance.doubleTapTime ) {
 					dir = -1.0f;
 				}
@@ -329,14 +329,14 @@ public class BounceBallNew : MonoBehaviour
 			}
 		}
 
-		if (moveUp) {
+		if (leftPressed) {
 			if( tmpBallState == GAME_PLAY_BALL_STATE.ActionRight ) {
 				Debug.Log( "ballState ActionRight -> None" );
 				MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.None);
 			}
 		} 
 		
-		if (moveDown) {
+		if (rightPressed) {
 			if( tmpBallState == GAME_PLAY_BALL_STATE.ActionLeft ) {				
 				Debug.Log( "ballState ActionLeft -> None" );
 				MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.None);
@@ -417,10 +417,10 @@ public class BounceBallNew : MonoBehaviour
 		{
 			
 			float tmpLocalPositionX = Mathf.Max(0.0f, this.transform.localPosition.x);
-			float plus = Mathf.Min(1.0f, tmpLocalPositionX / maxX);
+			float percent = Mathf.Min(1.0f, tmpLocalPositionX / maxX);
 			
 			
-			RootData.instance.m_camera.transform.localPosition = new Vector3(maxX * plus, RootData.instance.m_camera.transform.localPosition.y, 0.0f);
+			RootData.instance.m_camera.transform.localPosition = new Vector3(maxX * percent, RootData.instance.m_camera.transform.localPosition.y, 0.0f);
 		}
 		else if (!animation)
 		{

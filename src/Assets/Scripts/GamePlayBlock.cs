@@ -15,12 +15,12 @@ public class GamePlayBlock : GamePlayObject {
 		base.onCollisionEnter2D(collision);
 		if( collision.gameObject.tag == "play_ball") {
 			
-			GamePlayObject aObjectBottom = MgrGamePlay.Instance.getObject(x, y-1);
-			GamePlayObject aObjectTop = MgrGamePlay.Instance.getObject(x, y+1);
+			GamePlayObject aObjectTop = MgrGamePlay.Instance.getObject(x, y-1);
+			GamePlayObject aObjectBottom = MgrGamePlay.Instance.getObject(x, y+1);
 			GamePlayObject aObjectLeft = MgrGamePlay.Instance.getObject(x-1, y);
 			GamePlayObject aObjectRight = MgrGamePlay.Instance.getObject(x+1, y);
 			BoundsSide aBoundsSide = checkBallBoundsSide(collision, BounceBallNew.currentVeclocity, MgrGamePlay.Instance.ballSize, MgrGamePlay.Instance.screenCellSize, 
-			                                             aObjectBottom, aObjectTop, aObjectLeft, aObjectRight);
+			                                             aObjectTop, aObjectBottom, aObjectLeft, aObjectRight);
 			onCollisionEnterBall(collision, aBoundsSide);
 			
 		} else if( collision.gameObject.tag == "play_block") {

@@ -18,7 +18,7 @@ public class GamePlayItem : GamePlayObject {
 				MgrGamePlay.Instance.putGamePlayObject(this);
 			}
 			
-			if( this.type == 2) {
+			if( this.type == (int)GAME_PLAY_OBJECT_TYPE.Flag) {
 				if( MgrGamePlay.Instance.getGamePlayType() == GAME_PLAY_TYPE.MULTI_PLAY ) {
 					MgrGamePlay.Instance.gamePlayTime = Time.time - MgrGamePlay.Instance.gameStartTime;
 					MgrGPG.instance.gameService.BroadCastEnd(MgrGamePlay.Instance.gamePlayTime);

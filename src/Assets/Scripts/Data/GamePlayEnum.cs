@@ -84,7 +84,7 @@ public enum GAME_PLAY_OBJECT_TYPE
 	StartPoint = 1,
 	Flag = 2,
 	NormalBlock = 3,
-	AttackEnemyOrngeBlock = 10,				// 위에서 밟으면 죽는 블럭 (GamePlayObject_8, 9, 16 이 10 으로 검사)
+	AttackEnemyOrngeBlock = 10,				// 위에서 밟으면 죽는 블럭
 	SwitchElectricShockBlock = 13,			// 스위치가 켜고 끄는 전기 블럭
 	SwitchElectricShockRemoteBlock = 14,	// 전기 스위치 (GamePlayObject_14 가 같은 타입의 스위치 모양을 맞춘다)
 	SwitchNormalBlock = 17,					// 스위치가 켜고 끄는 블럭
@@ -95,5 +95,5 @@ public enum GAME_PLAY_OBJECT_TYPE
 	Trampoline = 52,						// 볼을 위로 튕기는 트리거
 	PressWall = 54,							// 볼을 아래로 누르는 트리거
 	SaveBlock = 56,							// 세이브 포인트
-	TerrainBlock201 = 201,					// 아이템으로 놓는 블럭 (GamePlayObject_16 이 201 로 검사)
+	TerrainBlock201 = 201,					// 아이템으로 놓는 블럭
 }

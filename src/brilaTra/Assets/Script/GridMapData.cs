@@ -37,7 +37,7 @@ public class GridMapData
 					typeArray[x, y] = type;
 					subTypeArray[x, y] = subType;
 					
-					if (type == 1) {
+					if (type == (int)GAME_PLAY_OBJECT_TYPE.StartPoint) {
 						beginX = x;
 						beginY = y;
 					}

@@ -71,18 +71,18 @@ public class GamePlayObject_11 : GamePlayBlock
                 position.y = originY;
                 transform.localPosition = position;
 
-                GamePlayObject_11 obj2 = right;
-                while (obj2 != null) {
-                    obj2.transform.localPosition = new Vector3 (obj2.transform.localPosition.x + moveSpeed * Time.deltaTime, obj2.transform.localPosition.y, 0);
-                    obj2 = obj2.right;
+                GamePlayObject_11 linkedBlock = right;
+                while (linkedBlock != null) {
+                    linkedBlock.transform.localPosition = new Vector3 (linkedBlock.transform.localPosition.x + moveSpeed * Time.deltaTime, linkedBlock.transform.localPosition.y, 0);
+                    linkedBlock = linkedBlock.right;
                 }
 
                 if (target.x >= position.x) {
                     moveSpeed *= -1;
-                    obj2 = right;
-                    while (obj2 != null) {
-                        obj2.setMoveSpeed (moveSpeed);
-                        obj2 = obj2.right;
+                    linkedBlock = right;
+                    while (linkedBlock != null) {
+                        linkedBlock.setMoveSpeed (moveSpeed);
+                        linkedBlock = linkedBlock.right;
                     }
                 }
 
@@ -100,18 +100,18 @@ public class GamePlayObject_11 : GamePlayBlock
                 position.y = originY;
                 transform.localPosition = position;
 
-                GamePlayObject_11 obj2 = left;
-                while (obj2 != null) {
-                    obj2.transform.localPosition = new Vector3 (obj2.transform.localPosition.x + moveSpeed * Time.deltaTime, obj2.transform.localPosition.y, 0);
-                    obj2 = obj2.left;
+                GamePlayObject_11 linkedBlock = left;
+                while (linkedBlock != null) {
+                    linkedBlock.transform.localPosition = new Vector3 (linkedBlock.transform.localPosition.x + moveSpeed * Time.deltaTime, linkedBlock.transform.localPosition.y, 0);
+                    linkedBlock = linkedBlock.left;
                 }
                 
                 if (target.x <= position.x) {
                     moveSpeed *= -1;
-                    obj2 = left;
-                    while (obj2 != null) {
-                        obj2.setMoveSpeed (moveSpeed);
-                        obj2 = obj2.left;
+                    linkedBlock = left;
+                    while (linkedBlock != null) {
+                        linkedBlock.setMoveSpeed (moveSpeed);
+                        linkedBlock = linkedBlock.left;
                     }
                 }
             }

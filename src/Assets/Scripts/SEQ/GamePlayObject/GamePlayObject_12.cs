@@ -33,22 +33,22 @@ public class GamePlayObject_12 : GamePlayBlock
                 this.x = (int)coord.x;
                 this.y = (int)coord.y;
 
-                GamePlayObject_12 obj2 = top;
-                while (obj2 != null) {
-                    obj2.transform.localPosition = new Vector3 (obj2.transform.localPosition.x, obj2.transform.localPosition.y + moveSpeed * Time.deltaTime, 0);
-                    coord = MgrGamePlay.Instance.getCoordinate (obj2.transform.localPosition);
-                    obj2.x = (int)coord.x;
-                    obj2.y = (int)coord.y;
+                GamePlayObject_12 linkedBlock = top;
+                while (linkedBlock != null) {
+                    linkedBlock.transform.localPosition = new Vector3 (linkedBlock.transform.localPosition.x, linkedBlock.transform.localPosition.y + moveSpeed * Time.deltaTime, 0);
+                    coord = MgrGamePlay.Instance.getCoordinate (linkedBlock.transform.localPosition);
+                    linkedBlock.x = (int)coord.x;
+                    linkedBlock.y = (int)coord.y;
 
-                    obj2 = obj2.top;
+                    linkedBlock = linkedBlock.top;
                 }
 
                 if (target.y >= position.y) {
                     moveSpeed *= -1;
-                    obj2 = top;
-                    while (obj2 != null) {
-                        obj2.setMoveSpeed (moveSpeed);
-                        obj2 = obj2.top;
+                    linkedBlock = top;
+                    while (linkedBlock != null) {
+                        linkedBlock.setMoveSpeed (moveSpeed);
+                        linkedBlock = linkedBlock.top;
                     }
                 }
 
@@ -70,22 +70,22 @@ public class GamePlayObject_12 : GamePlayBlock
                 this.x = (int)coord.x;
                 this.y = (int)coord.y;
 
-                GamePlayObject_12 obj2 = bottom;
-                while (obj2 != null) {
-                    obj2.transform.localPosition = new Vector3 (obj2.transform.localPosition.x, obj2.transform.localPosition.y + moveSpeed * Time.deltaTime, 0);
-                    coord = MgrGamePlay.Instance.getCoordinate (obj2.transform.localPosition);
-                    obj2.x = (int)coord.x;
-                    obj2.y = (int)coord.y;
+                GamePlayObject_12 linkedBlock = bottom;
+                while (linkedBlock != null) {
+                    linkedBlock.transform.localPosition = new Vector3 (linkedBlock.transform.localPosition.x, linkedBlock.transform.localPosition.y + moveSpeed * Time.deltaTime, 0);
+                    coord = MgrGamePlay.Instance.getCoordinate (linkedBlock.transform.localPosition);
+                    linkedBlock.x = (int)coord.x;
+                    linkedBlock.y = (int)coord.y;
 
-                    obj2 = obj2.bottom;
+                    linkedBlock = linkedBlock.bottom;
                 }
 
                 if (target.y <= position.y) {
                     moveSpeed *= -1;
-                    obj2 = bottom;
-                    while (obj2 != null) {
-                        obj2.setMoveSpeed (moveSpeed);
-                        obj2 = obj2.bottom;
+                    linkedBlock = bottom;
+                    while (linkedBlock != null) {
+                        linkedBlock.setMoveSpeed (moveSpeed);
+                        linkedBlock = linkedBlock.bottom;
                     }
                 }
             }

@@ -56,10 +56,10 @@ public class GamePlayObject_16 : GamePlayBlock
 		// 모서리 반사 발사대 체크
 		if (currentCollider != null && MgrGamePlay.Instance.getGamePlayState() == GAME_PLAY_STATE.PLAY) {
 			if (Input.GetMouseButtonDown(0) && MgrGamePlay.Instance.canTouchArea() && currentVectorIndex >= 0) {
-				Vector3 vector = launcherVectors[currentVectorIndex];
+				Vector3 direction = launcherVectors[currentVectorIndex];
 				sprite.spriteName = "gameplay_object_" + type;
 
-				GamePlayObject obj = MgrGamePlay.Instance.getObject(x + (int)vector.x, y + (int)(-vector.y));
+				GamePlayObject obj = MgrGamePlay.Instance.getObject(x + (int)direction.x, y + (int)(-direction.y));
 				if (currentVectorIndex == 0) {
 					MgrGamePlay.Instance.playAttachParticle ("effect_block_flight_2", transform.parent, transform.localPosition + new Vector3(0, -15, 0), new Vector3(90, 0, 0));
 				} else if (currentVectorIndex == 1) {
@@ -90,11 +90,11 @@ public class GamePlayObject_16 : GamePlayBlock
 				} else if (obj != null && !obj.canPass()) {
 					MgrSound.instance.PlayFX ("sn8");
 
-					if (obj.isEnemy || obj.type == 10) {
+					if (obj.isEnemy || obj.type == (int)GAME_PLAY_OBJECT_TYPE.AttackEnemyOrngeBlock) {
 						MgrGamePlay.Instance.setGamePlayState(GAME_PLAY_STATE.DEAD);
 					}
 						//방어구 블럭 처리
-					else if (obj.type == 201) {
+					else if (obj.type == (int)GAME_PLAY_OBJECT_TYPE.TerrainBlock201) {
 						((GamePlayBlock)obj).broken ();
 						onTriggerEnterBall (currentCollider);
 					}
@@ -110,12 +110,12 @@ public class GamePlayObject_16 : GamePlayBlock
 				} else {
 					MgrSound.instance.PlayFX ("sn8");
 
-					currentCollider.transform.localPosition = transform.localPosition + (vector * MgrGamePlay.Instance.screenCellSize);
+					currentCollider.transform.localPosition = transform.localPosition + (direction * MgrGamePlay.Instance.screenCellSize);
 
 					if (currentVectorIndex % 2 == 1) {
-						MgrGamePlay.Instance.currentLaunchPower = vector * MgrGamePlay.Instance.pickLuanchPower;
+						MgrGamePlay.Instance.currentLaunchPower = direction * MgrGamePlay.Instance.pickLuanchPower;
 					} else {
-						MgrGamePlay.Instance.currentLaunchPower = vector * MgrGamePlay.Instance.pickLuanchPower;
+						MgrGamePlay.Instance.currentLaunchPower = direction * MgrGamePlay.Instance.pickLuanchPower;
 					}
 
 					MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.PickLaunchFlighting);

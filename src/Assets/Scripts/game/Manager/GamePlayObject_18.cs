@@ -55,7 +55,7 @@ public class GamePlayObject_18 : GamePlayBlock
     private void dispatchActiveSstate()
     {
         List<GamePlayObject> list = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchNormalBlock);
-        List<GamePlayObject> list2 = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchNormalRemoteBlock);
+        List<GamePlayObject> remoteList = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchNormalRemoteBlock);
 
         for (int i = 0; i < list.Count; i++)
         {
@@ -66,9 +66,9 @@ public class GamePlayObject_18 : GamePlayBlock
             }
         }
 
-        for (int i = 0; i < list2.Count; i++)
+        for (int i = 0; i < remoteList.Count; i++)
         {
-            GamePlayObject_18 obj = list2[i] as GamePlayObject_18;
+            GamePlayObject_18 obj = remoteList[i] as GamePlayObject_18;
             if (obj != null && obj.sequenceNumber == sequenceNumber)
             {
                 obj.updateActiveState();

@@ -36,7 +36,7 @@ public class GamePlayObject_20 : GamePlayBlock
                 GamePlayObject objLeft1 = MgrGamePlay.Instance.getObject((int)pos.x - 1, (int)pos.y);
 
                 // 내 블럭과 다른 물체인지 체크
-                GamePlayObject objRight2 = MgrGamePlay.Instance.getObject((int)pos.x - 1, (int)pos.y + 1);
+                GamePlayObject objBottomLeft = MgrGamePlay.Instance.getObject((int)pos.x - 1, (int)pos.y + 1);
                 // 바닥에 있는 물체가 블럭인지 체크
                 GamePlayObject objBottom = MgrGamePlay.Instance.getObject((int)pos.x, (int)pos.y + 1);
                 Vector2 nextPosition = MgrGamePlay.Instance.getPosition((int)pos.x, (int)pos.y);
@@ -46,7 +46,7 @@ public class GamePlayObject_20 : GamePlayBlock
                     nextPosition = MgrGamePlay.Instance.getPosition((int)pos.x, (int)pos.y + 1);
                 } 
 
-                if (objRight2 != null && !objRight2.isEnemy && objRight2.type != 10) {
+                if (objBottomLeft != null && !objBottomLeft.isEnemy && objBottomLeft.type != (int)GAME_PLAY_OBJECT_TYPE.AttackEnemyOrngeBlock) {
                     if (objLeft1 == null || objLeft1.type == this.type || objLeft1.canPass() || objLeft1.isEnemy) {
                         nextPosition = MgrGamePlay.Instance.getPosition((int)pos.x - 1, (int)pos.y);
                     }
@@ -69,7 +69,7 @@ public class GamePlayObject_20 : GamePlayBlock
                 GamePlayObject objRight1 = MgrGamePlay.Instance.getObject((int)pos.x + 1, (int)pos.y);
 
                 // 내 블럭과 다른 물체인지 체크
-                GamePlayObject objLeft2 = MgrGamePlay.Instance.getObject((int)pos.x + 1, (int)pos.y + 1);
+                GamePlayObject objBottomRight = MgrGamePlay.Instance.getObject((int)pos.x + 1, (int)pos.y + 1);
                 // 바닥에 있는 물체가 블럭인지 체크
                 GamePlayObject objBottom = MgrGamePlay.Instance.getObject((int)pos.x, (int)pos.y + 1);
                 Vector2 nextPosition = MgrGamePlay.Instance.getPosition((int)pos.x, (int)pos.y);
@@ -79,7 +79,7 @@ public class GamePlayObject_20 : GamePlayBlock
                     nextPosition = MgrGamePlay.Instance.getPosition((int)pos.x, (int)pos.y + 1);
                 } 
 
-                if (objLeft2 != null && !objLeft2.isEnemy && objLeft2.type != 10) {
+                if (objBottomRight != null && !objBottomRight.isEnemy && objBottomRight.type != (int)GAME_PLAY_OBJECT_TYPE.AttackEnemyOrngeBlock) {
                 // 오른쪽에 있는 물체가 블럭인지 체크
                     if (objRight1 == null || objRight1.type == this.type || objRight1.canPass() || objRight1.isEnemy) {
                         nextPosition = MgrGamePlay.Instance.getPosition((int)pos.x + 1, (int)pos.y);

@@ -28,7 +28,7 @@ public class GamePlayObject_24 : GamePlayBlock
                 MgrGamePlay.Instance.switchStarFlag = true;
 
                 List<GamePlayObject> list = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchStarItem);
-                List<GamePlayObject> list2 = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchStarRemoteBlock);
+                List<GamePlayObject> remoteList = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchStarRemoteBlock);
 
                 for (int i = 0; i < list.Count; i++)
                 {
@@ -39,9 +39,9 @@ public class GamePlayObject_24 : GamePlayBlock
                     }
                 }
 
-                for (int i = 0; i < list2.Count; i++)
+                for (int i = 0; i < remoteList.Count; i++)
                 {
-                    GamePlayObject_24 obj = list2[i] as GamePlayObject_24;
+                    GamePlayObject_24 obj = remoteList[i] as GamePlayObject_24;
                     if (obj != null)
                     {
                         obj.updateActiveState();
@@ -58,7 +58,7 @@ public class GamePlayObject_24 : GamePlayBlock
                 MgrGamePlay.Instance.switchStarFlag = false;
 
                 List<GamePlayObject> list = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchStarItem);
-                List<GamePlayObject> list2 = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchStarRemoteBlock);
+                List<GamePlayObject> remoteList = MgrGamePlay.Instance.getObjectList(GAME_PLAY_OBJECT_TYPE.SwitchStarRemoteBlock);
 
                 for (int i = 0; i < list.Count; i++)
                 {
@@ -69,9 +69,9 @@ public class GamePlayObject_24 : GamePlayBlock
                     }
                 }
 
-                for (int i = 0; i < list2.Count; i++)
+                for (int i = 0; i < remoteList.Count; i++)
                 {
-                    GamePlayObject_24 obj = list2[i] as GamePlayObject_24;
+                    GamePlayObject_24 obj = remoteList[i] as GamePlayObject_24;
                     if (obj != null)
                     {
                         obj.updateActiveState();

@@ -527,7 +527,7 @@ public class FrameMainGamePlay : FrameBase
                 }
                 else
                 {
-                    this.createGridObject(x, y, 201, 0);
+                    this.createGridObject(x, y, (int)GAME_PLAY_OBJECT_TYPE.TerrainBlock201, 0);
                 }
             }
         }
@@ -717,7 +717,7 @@ public class FrameMainGamePlay : FrameBase
                 };
 
                 long totalRewardCoin = 0;
-                for (int i = MgrGamePlay.Instance.prevStartCount; i < 3; ++i)
+                for (int i = MgrGamePlay.Instance.prevStartCount; i < GameDefine.STAGE_MAX_START_COUNT; ++i)
                 {
                     if (MgrGamePlay.Instance.gainStarCount > i)
                         totalRewardCoin += MgrGamePlay.Instance.getGameClearReward(i);
@@ -1198,7 +1198,7 @@ public class FrameMainGamePlay : FrameBase
                 {
                     this.createGridObject(kv.Key % MgrGamePlay.Instance.currentGridMapData.cellCountX,
                                           kv.Key / MgrGamePlay.Instance.currentGridMapData.cellCountX,
-                                          201, 
+                                          (int)GAME_PLAY_OBJECT_TYPE.TerrainBlock201, 
                                           0);
 
                     MgrGamePlay.Instance.objectActiveItem[kv.Key] = kv.Value;

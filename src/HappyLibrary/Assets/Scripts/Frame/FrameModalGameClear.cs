@@ -19,7 +19,7 @@ public class FrameModalGameClear : FrameBase
 		m_Name = FRAME_NAME.ModalGameClear;
 		m_Type = FRAME_TYPE.Modal;
 		
-		for(int i=0; i<3; i++)
+		for(int i=0; i<GameDefine.STAGE_MAX_START_COUNT; i++)
 		{
 			transform.FindChild("panel_result/label_star_gold_"+i).GetComponent<UILabel>().text = MgrGamePlay.Instance.getGameClearReward(i).ToString();
 			transform.FindChild("panel_result/effect_game_clear_star_"+i).gameObject.SetActive(false);
@@ -39,14 +39,14 @@ public class FrameModalGameClear : FrameBase
 		transform.FindChild("button_share").gameObject.SetActive(Application.platform == RuntimePlatform.Android);
 		transform.FindChild("panel_result/label_reward").GetComponent<UILabel>().text = totalRewardCoin.ToString();
 		
-		for(int i=0; i<3; i++)
+		for(int i=0; i<GameDefine.STAGE_MAX_START_COUNT; i++)
 		{
 			transform.FindChild("panel_result/sprite_star_"+i).gameObject.SetActive(MgrGamePlay.Instance.prevStartCount > i);
 			transform.FindChild("panel_result/effect_game_clear_star_"+i).gameObject.SetActive(false);
 		}
 		
 		int rewardIndex = MgrGamePlay.Instance.prevStartCount;
-		for(int i=MgrGamePlay.Instance.prevStartCount; i<3; i++)
+		for(int i=MgrGamePlay.Instance.prevStartCount; i<GameDefine.STAGE_MAX_START_COUNT; i++)
 		{
 			if(MgrGamePlay.Instance.gainStarCount > i)
 			{
@@ -81,14 +81,14 @@ public class FrameModalGameClear : FrameBase
 		}
 		tweens.Clear();
 
-		for(int i=0; i<3; i++)
+		for(int i=0; i<GameDefine.STAGE_MAX_START_COUNT; i++)
 		{
 			transform.FindChild("panel_result/sprite_star_"+i).gameObject.SetActive(Mathf.Max(MgrGamePlay.Instance.prevStartCount, MgrGamePlay.Instance.gainStarCount) > i);
 			transform.FindChild("panel_result/sprite_star_"+i).localPosition = new Vector3(165*(i-1), 0, 0);
 		}
 
 		long reward = 0;
-		for(int i=MgrGamePlay.Instance.prevStartCount; i<3; i++)
+		for(int i=MgrGamePlay.Instance.prevStartCount; i<GameDefine.STAGE_MAX_START_COUNT; i++)
 		{
 			if(MgrGamePlay.Instance.gainStarCount > i)
 			{

@@ -43,7 +43,7 @@ public class GamePlayLineObject : MonoBehaviour
                             MgrGamePlay.Instance.setBallState(GAME_PLAY_BALL_STATE.None);
                         MgrGamePlay.Instance.setBallTouchState(GAME_PLAY_BALL_TOUCH_STATE.None);
                         BounceBallNew.currentVeclocity.y = MgrGamePlay.Instance.jumpNormalSpeed;
-                        Vector2 coordinate = MgrGamePlay.Instance.getCoordinate((Vector2)collision.transform.localPosition);
+                        Vector2 coordinate = MgrGamePlay.Instance.getCoordinate(collision.transform.localPosition);
                         MgrGamePlay.Instance.lastBouncedPoint.x = coordinate.x;
                         MgrGamePlay.Instance.lastBouncedPoint.y = coordinate.y;
 

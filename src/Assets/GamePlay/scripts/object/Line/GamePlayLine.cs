@@ -46,7 +46,7 @@ public class GamePlayLine : GamePlayBlock
     {
         base.onUpdate();
 
-        Vector2 coordinate = MgrGamePlay.Instance.getCoordinate((Vector2)transform.localPosition);
+        Vector2 coordinate = MgrGamePlay.Instance.getCoordinate(transform.localPosition);
         x = (int)coordinate.x;
         y = (int)coordinate.y;
     }

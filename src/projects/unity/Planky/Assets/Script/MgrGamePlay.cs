@@ -712,12 +712,12 @@ public class MgrGamePlay : MonoBehaviour
 	// 그리드맵 데이터 조회 (로컬/서버)
 	public GridMapData getGridMapData( StageTableData stageTableData )
 	{		
-		string list = string.Empty;
+		string mapText = string.Empty;
 
 		// default stage
 		if( stageTableData.type == STAGE_TABLE_DATA_TYPE.DEFAULT )
 		{
-			list = MgrTable.ReadTextAsset("Tables/stage/" + stageTableData.fileName);
+			mapText = MgrTable.ReadTextAsset("Tables/stage/" + stageTableData.fileName);
 		}
 		// official
 		else if( stageTableData.type == STAGE_TABLE_DATA_TYPE.OFFICIAL )
@@ -726,21 +726,21 @@ public class MgrGamePlay : MonoBehaviour
 		// user
 		else if( stageTableData.type == STAGE_TABLE_DATA_TYPE.USER )
 		{
-			list = System.IO.File.ReadAllText( Application.dataPath + "/../stageData/" + stageTableData.fileName + ".csv" );
+			mapText = System.IO.File.ReadAllText( Application.dataPath + "/../stageData/" + stageTableData.fileName + ".csv" );
 		}
 
-		return new GridMapData( list );
+		return new GridMapData( mapText );
 	}
 
 	// 에디터 그리드맵 저장시																	csv 포맷
-	public string convertGridTextData( Dictionary<int, Dictionary<int, GameToolObject>> array )
+	public string convertGridTextData( Dictionary<int, Dictionary<int, GameToolObject>> objectGrid )
 	{
 		// 기본 맵크기
 		int map_xSize = screenCellCountX - 1;
 		int map_ySize = screenCellCountY - 1;
 		
 		// 편집된 맵 크기에 따라 변경
-		foreach( KeyValuePair<int,Dictionary<int, GameToolObject>> temp in array )
+		foreach( KeyValuePair<int,Dictionary<int, GameToolObject>> temp in objectGrid )
 		{
 			if( map_xSize < temp.Key )
 			{
@@ -762,10 +762,10 @@ public class MgrGamePlay : MonoBehaviour
 				int type = 0;
 				int subType = 0;
 				
-				if( array.ContainsKey( x ) && array[ x ] != null && array[ x ].ContainsKey( y ) && array[ x ][ y ] != null )
+				if( objectGrid.ContainsKey( x ) && objectGrid[ x ] != null && objectGrid[ x ].ContainsKey( y ) && objectGrid[ x ][ y ] != null )
 				{
-					type = array[ x ][ y ].type;
-					subType = array[ x ][ y ].subType;
+					type = objectGrid[ x ][ y ].type;
+					subType = objectGrid[ x ][ y ].subType;
 				}
 
 				// x 리스트의 끝인 경우
