@@ -192,16 +192,16 @@ public class RootBase : MonoBehaviour
 
 	//-------------------------------------------------------------------------------------------------------
 	private int GetModalActiveCount() {
-		int depth = 0;
+		int count = 0;
 		foreach(KeyValuePair<FRAME_NAME, FrameBase> pair in m_listFrame) {
 			if(pair.Value.GetFrameType() == FRAME_TYPE.Modal) {
 				if(pair.Value.IsActive()) {
-					depth++;
+					count++;
 				}
 			}
 		}
 
-		return depth;
+		return count;
 	}
 
 	//-------------------------------------------------------------------------------------------------------

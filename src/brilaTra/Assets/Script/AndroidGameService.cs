@@ -160,8 +160,8 @@ public class AndroidGameService : BaseGameService, RealTimeMultiplayerListener {
 			return;
 		}
 		if (data[0] == (byte)MessageType.Position && MultiBall != null && data.Length >= 9) {	// 'p'
-			float x = (float)System.BitConverter.ToSingle (data, 1);
-			float y = (float)System.BitConverter.ToSingle (data, 5);
+			float x = System.BitConverter.ToSingle (data, 1);
+			float y = System.BitConverter.ToSingle (data, 5);
 			float deltaX = (this.firstXMy-this.firstXOther);
 			MultiBall.transform.position = new Vector2((x+deltaX), y);
 		} else if (data[0] == (byte)MessageType.Country && data.Length >= 3) {	// 'c'
@@ -170,7 +170,7 @@ public class AndroidGameService : BaseGameService, RealTimeMultiplayerListener {
 			RootBase.GetRoot.Notify(NOTIFICATION_TYPE.UPDATE_MULTI_OTHER_PLAYER_INFO);
 			if (GameDebug.GOOGLE_LOG) { Debug.Log("##### Other user Country: " + _mOtherLocale); }
 		} else if (data[0] == (byte)MessageType.End && data.Length >= 5) {	// 'e'
-			mOtherEndTime = (float)System.BitConverter.ToSingle (data, 1);
+			mOtherEndTime = System.BitConverter.ToSingle (data, 1);
 			if (GameDebug.GOOGLE_LOG) { Debug.Log("##### Other user EndTime: " + mOtherEndTime); }
 			if (MgrGamePlay.Instance.gamePlayTime == 0f) {
 				if (GameDebug.GOOGLE_LOG) { Debug.Log("##### other player win "); }
@@ -183,16 +183,16 @@ public class AndroidGameService : BaseGameService, RealTimeMultiplayerListener {
 				MgrGamePlay.Instance.setGamePlayState(GAME_PLAY_STATE.MULTI_LOSE);
 			}
 		} else if (data[0] == (byte)MessageType.WinLose && data.Length >= 9) {	// 'w'
-			MgrGamePlay.Instance.otherPlayerWin = (int)System.BitConverter.ToInt32 (data, 1);
-			MgrGamePlay.Instance.otherPlayerLose = (int)System.BitConverter.ToInt32 (data, 5);
+			MgrGamePlay.Instance.otherPlayerWin = System.BitConverter.ToInt32 (data, 1);
+			MgrGamePlay.Instance.otherPlayerLose = System.BitConverter.ToInt32 (data, 5);
 			RootBase.GetRoot.Notify(NOTIFICATION_TYPE.UPDATE_MULTI_OTHER_PLAYER_INFO);
 			if (GameDebug.GOOGLE_LOG) { Debug.Log("##### other use win/lose/level: " + MgrGamePlay.Instance.otherPlayerWin + ", " + MgrGamePlay.Instance.otherPlayerLose); }
 		} else if (data[0] == (byte)MessageType.FirstStartPosition && data.Length >= 9) {	// 'f'
-			firstXOther = (float)System.BitConverter.ToSingle (data, 1);
-			firstYOther = (float)System.BitConverter.ToSingle (data, 5);
+			firstXOther = System.BitConverter.ToSingle (data, 1);
+			firstYOther = System.BitConverter.ToSingle (data, 5);
 		} else if (data[0] == (byte)MessageType.MapInfo && data.Length >= 9) { // 'm'
-			float time = (float)System.BitConverter.ToSingle (data, 1);
-			int stageIndex = (int)System.BitConverter.ToInt32 (data, 5);
+			float time = System.BitConverter.ToSingle (data, 1);
+			int stageIndex = System.BitConverter.ToInt32 (data, 5);
 			if (stageIndex >= 0 && stageIndex < MgrTable.GetList<MultiStageTableData>().Count) {
 				MgrGamePlay.Instance.sendRandomStage = stageIndex;
 				RootBase.GetRoot.GetActiveMainFrame().SendMessage("StartMultiPlay", MgrGamePlay.Instance.sendRandomStage);
@@ -201,14 +201,14 @@ public class AndroidGameService : BaseGameService, RealTimeMultiplayerListener {
 		} else if (data[0] == (byte)MessageType.LoadingComplete) {	// 'l'
 			isOtherUserLoadingComplete = true;
 		} else if (data[0] == (byte)MessageType.CheckMaster && data.Length >= 9) {	// 's'
-			float otherTime = (float)System.BitConverter.ToSingle (data, 1);
-			int otherLastClearStage = (int)System.BitConverter.ToInt32	(data, 5);
+			float otherTime = System.BitConverter.ToSingle (data, 1);
+			int otherLastClearStage = System.BitConverter.ToInt32	(data, 5);
 
 			Debug.Log("##### Check RoomMaster > Me : " + MgrGamePlay.Instance.sendTime.ToString() + " Other : " + otherTime.ToString());
 			if(otherTime < MgrGamePlay.Instance.sendTime)	{
-						MgrGamePlay.Instance.sendRandomStage = (int)Random.Range (0, 30);
-						if(otherLastClearStage > 99f && UserData.instance.getLastClearStageIndex() > 99)	{
-							MgrGamePlay.Instance.sendRandomStage =	(int)Random.Range (0, MgrTable.GetList<MultiStageTableData>().Count);
+						MgrGamePlay.Instance.sendRandomStage = Random.Range (0, 30);
+						if(otherLastClearStage > 99 && UserData.instance.getLastClearStageIndex() > 99)	{
+							MgrGamePlay.Instance.sendRandomStage =	Random.Range (0, MgrTable.GetList<MultiStageTableData>().Count);
 						}
 						Debug.Log("##### Send Map > " + MgrGamePlay.Instance.sendRandomStage.ToString() + " > Me : " + UserData.instance.getLastClearStageIndex() + " > Other : " + otherLastClearStage);
 						BroadCastMapInfo (MgrGamePlay.Instance.sendTime, MgrGamePlay.Instance.sendRandomStage);

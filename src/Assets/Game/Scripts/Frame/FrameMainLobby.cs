@@ -199,11 +199,11 @@ public class FrameMainLobby : FrameBase
 
 		if (RootData.instance.canAttend())
 		{
-			int i = UserData.instance.getAttendDayIndex() + 1;
-			if (i >= 0)
+			int dayIndex = UserData.instance.getAttendDayIndex() + 1;
+			if (dayIndex >= 0)
 			{
-				UserData.instance.setCoin(UserData.instance.getCoin() + ATTEND_DATA.ATTEND_REWARD[i % ATTEND_DATA.ALL_DAY]);
-				UserData.instance.setAttendDayIndex(i);
+				UserData.instance.setCoin(UserData.instance.getCoin() + ATTEND_DATA.ATTEND_REWARD[dayIndex % ATTEND_DATA.ALL_DAY]);
+				UserData.instance.setAttendDayIndex(dayIndex);
 				UserData.instance.setAttendTime(System.DateTime.Now);	
 				
 				m_Root.AttachFrame(FRAME_NAME.ModalAttend);
@@ -274,10 +274,10 @@ public class FrameMainLobby : FrameBase
 	// 사이드 메뉴 감추기.
 	public void hideSidePanel()
 	{
-		GameObject obj0 = transform.FindChild("LeftAnchor/panel_menu_0/panel_gameCenter").gameObject;
-		GameObject obj1 = transform.FindChild("LeftAnchor/panel_menu_0/panel_option").gameObject;
-		obj0.SetActive(false);
-		obj1.SetActive(false);
+		GameObject gameCenterMenus = transform.FindChild("LeftAnchor/panel_menu_0/panel_gameCenter").gameObject;
+		GameObject optionMenus = transform.FindChild("LeftAnchor/panel_menu_0/panel_option").gameObject;
+		gameCenterMenus.SetActive(false);
+		optionMenus.SetActive(false);
 		MgrAdmob.instance.hideBannerRight();
 		MgrAdmob.instance.DestroyBannerRight();
 	}
@@ -532,7 +532,7 @@ public class FrameMainLobby : FrameBase
 	public void updateUserInfo()
 	{
 		transform.FindChild("LeftAnchor/panel_userCoin/label_coin").GetComponent<UILabel>().text = UtilString.CommaFormat( UserData.instance.getCoin().ToString() );
-		transform.FindChild("RightAnchor/panel_userStar/label_star").GetComponent<UILabel>().text = UserData.instance.getTotalStarCount().ToString() + "/" + devpotLib.MgrTable.GetList<StageTableData>().Count*3;
+		transform.FindChild("RightAnchor/panel_userStar/label_star").GetComponent<UILabel>().text = UserData.instance.getTotalStarCount().ToString() + "/" + devpotLib.MgrTable.GetList<StageTableData>().Count*GameDefine.STAGE_MAX_START_COUNT;
 	}
 
 	// 스테이지 정보 업데이트.

@@ -94,17 +94,17 @@ public class ToolButtonGroup : MonoBehaviour
 
     int getObjType(GameObject obj)
     {
-        string[] parse = obj.name.Split("_".ToCharArray());
-        string[] parse_1 = parse[parse.Length - 1].Split(":".ToCharArray());
-        int objType = int.Parse(parse_1[0]);
+        string[] buttonNames = obj.name.Split("_".ToCharArray());
+        string[] typeNames = buttonNames[buttonNames.Length - 1].Split(":".ToCharArray());
+        int objType = int.Parse(typeNames[0]);
         return objType;
     }
 
     int getObjSubType(GameObject obj)
     {
-        string[] parse = obj.name.Split("_".ToCharArray());
-        string[] parse_1 = parse[parse.Length - 1].Split(":".ToCharArray());
-        int objSubType = parse_1.Length == 2 ? int.Parse(parse_1[1]) : 0;
+        string[] buttonNames = obj.name.Split("_".ToCharArray());
+        string[] typeNames = buttonNames[buttonNames.Length - 1].Split(":".ToCharArray());
+        int objSubType = typeNames.Length == 2 ? int.Parse(typeNames[1]) : 0;
         return objSubType;
     }
 

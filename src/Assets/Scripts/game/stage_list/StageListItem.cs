@@ -40,7 +40,7 @@ public class StageListItem : MonoBehaviour
     {
         if (_state >= 0 && _state <= GameDefine.STAGE_MAX_START_COUNT)
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GameDefine.STAGE_MAX_START_COUNT; i++)
             {
                 if (_state > i)
                 {
@@ -59,7 +59,7 @@ public class StageListItem : MonoBehaviour
         }
         else if (state == 100 || UserData.instance.getLastClearStageIndex() + 1 >= stageTableData.uid)
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GameDefine.STAGE_MAX_START_COUNT; i++)
             {
                 transform.FindChild("sprite_star_" + i).GetComponent<UISprite>().spriteName = "ui_result_start_off";
 
@@ -67,16 +67,16 @@ public class StageListItem : MonoBehaviour
             }
 
             transform.FindChild("sprite_lock").gameObject.SetActive(false);
-            sprite_background.GetComponent<UISprite>().spriteName = "stage_unlock";
+            sprite_background.spriteName = "stage_unlock";
         }
         else
         {   
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GameDefine.STAGE_MAX_START_COUNT; i++)
             {
                 transform.FindChild("sprite_star_" + i).gameObject.SetActive(false);
             }
             transform.FindChild("sprite_lock").gameObject.SetActive(true);
-            sprite_background.GetComponent<UISprite>().spriteName = "stage_lock";
+            sprite_background.spriteName = "stage_lock";
         }
     }
 

@@ -84,8 +84,8 @@ public class FrameMainPlayerMaps : FrameBase
 		ratingRemainTime = 86400 - (int)RootData.instance.getCurrentDayOfTime();
 		if(ratingRemainTime > 0)
 		{
-			int h = (int)(ratingRemainTime / 3600);
-			int m = (int)(ratingRemainTime % 3600) / 60;
+			int h = ratingRemainTime / 3600;
+			int m = (ratingRemainTime % 3600) / 60;
 			label_ratingTime.text = devpotLib.UtilString.ZeroNumberFormat(h) + ":" + devpotLib.UtilString.ZeroNumberFormat(m);
 		}
 
