@@ -61,14 +61,14 @@ public class GameHost
 		string[] words = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		switch (words[0])
 		{
-			case "wait": Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "wait": Engine.Run(Number(words[1])); break;
 			case "tap": Tap(words[1], words.Length > 2 ? words[2] : null); Engine.Step(); break;
 			case "key": Input.PressKey(Key(words[1])); Engine.Step(); Input.ReleaseKey(Key(words[1])); Engine.Step(); break;
 			case "keydown": Input.PressKey(Key(words[1])); Engine.Step(); break;
 			case "keyup": Input.ReleaseKey(Key(words[1])); Engine.Step(); break;
 			case "touch": Input.Touch(TouchPoint(words)); Engine.Step(); break;
 			case "release": Input.Release(); Engine.Step(); break;
-			case "drag": Drag(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[3], System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "drag": Drag(words[1], Number(words[2]), Number(words[3])); break;
 			case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
 			case "pause": Engine.Pause(true); Engine.Step(); break;
 			case "resume": Engine.Pause(false); Engine.Step(); break;
@@ -80,11 +80,14 @@ public class GameHost
 	// a side of the screen, or a screen point in pixels from the bottom left
 	static Vector3 TouchPoint(string[] words)
 	{
-		if (words.Length > 2) return new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0);
+		if (words.Length > 2) return new Vector3(Number(words[1]), Number(words[2]), 0);
 		return new Vector3(Screen.width * (words[1] == "left" ? 0.25f : 0.75f), Screen.height * 0.5f, 0);
 	}
 
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name); }
+
+	// script numbers are written with a dot whatever the machine's culture
+	static float Number(string word) { return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture); }
 
 	// the object at a path whose first segment is an active object's name; NAME[i] is the i-th child of that name
 	public GameObject Find(string path)
